@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class Insecte_Bonus_MultiplesLangues : Abstract_Insecte_Bonus
+{
+	
+	public float duration = 10f;
+	public int nbrLangues = 3;
+	
+	
+	private void Start()
+	{
+		GenerateFx();
+	}
+	
+	
+	public override void GenerateFx()
+	{
+		// The effect is parented to the insect so it follows it and is destroyed with it.
+		GameObject emptyFx = Instantiate(Resources.Load("Fx_Bonus_MultiplesLangues")) as GameObject;
+		emptyFx.transform.parent = transform;
+		emptyFx.transform.position = transform.position;
+	}
+	
+	public override void UseBonus()
+	{
+		// Passes the tongue count and duration to the chameleon, which runs the bonus.
+		Cameleon_Manager.Instance.ActiveBonusMultiplesLangues(duration, nbrLangues);
+	}
+	
+}

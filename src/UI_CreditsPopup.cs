@@ -1,0 +1,48 @@
+using UnityEngine;
+
+public class UI_CreditsPopup : MonoBehaviour {
+
+	public VoidDelegate OnCancel ;
+
+    public delegate void VoidDelegate();
+
+    /// <summary>
+    /// Same pattern as the other popups: load from Resources, parent under the popup root, reset
+    /// scale, show.
+    /// </summary>
+    public static UI_CreditsPopup Instantiate (VoidDelegate _cancelCallback ) {
+    	UI_CreditsPopup go = Instantiate(Resources.Load<UI_CreditsPopup>("CreditsPopup")) as UI_CreditsPopup ;
+
+        go.transform.SetParent(PopupParent.GetPopupParent());
+        go.transform.localScale = new Vector3 (1, 1, 1);
+
+    	go.Show(_cancelCallback) ;
+
+    	return go ;
+    }
+
+    public void Show (VoidDelegate _callback ) {
+    	RectTransform rect = GetComponent<RectTransform>() ;
+        rect.offsetMin = new Vector2 (0, 0);
+        rect.offsetMax = new Vector2 (0, 0);
+
+		OnCancel = _callback ;
+
+		this.gameObject.SetActive(true);
+    }
+
+	/// <summary>
+	/// The callback runs before the popup is destroyed, so it may still read this popup's state.
+	/// </summary>
+	public void Cancel () {
+		if ( this.OnCancel != null ) {
+			OnCancel () ;
+		} 
+		this.Hide() ;
+	}
+
+	void Hide () {
+		this.gameObject.SetActive(false);
+		Destroy(this.gameObject);
+	}
+}

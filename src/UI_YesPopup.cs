@@ -1,0 +1,53 @@
+using UnityEngine;
+using UnityEngine.UI ;
+
+public class UI_YesPopup : MonoBehaviour {
+
+    public Text message ;
+    public Text btnText ;
+	public VoidDelegate OnCancel ;
+
+    public delegate void VoidDelegate();
+
+    /// <summary>
+    /// The single button goes through Cancel; a null callback just closes the popup.
+    /// </summary>
+    public static UI_YesPopup Instantiate ( string _message, string _btnValidText, VoidDelegate _cancelCallback ) {
+    	UI_YesPopup go = Instantiate(Resources.Load<UI_YesPopup>("YesPopup")) as UI_YesPopup ;
+
+        go.transform.SetParent(PopupParent.GetPopupParent());
+        go.transform.localScale = new Vector3 (1, 1, 1);
+
+    	go.Show(_message, _btnValidText, _cancelCallback) ;
+
+    	return go ;
+    }
+
+    /// <summary>
+    /// Text must be set before SetActive so the popup never shows its prefab defaults.
+    /// </summary>
+    public void Show ( string _message, string _btnText, VoidDelegate _callback ) {
+    	RectTransform rect = GetComponent<RectTransform>() ;
+        rect.offsetMin = new Vector2 (0, 0);
+        rect.offsetMax = new Vector2 (0, 0);
+
+        message.text = _message ;
+        btnText.text = _btnText ;
+
+		OnCancel = _callback ;
+
+		this.gameObject.SetActive(true);
+    }
+
+	public void Cancel () {
+		if ( this.OnCancel != null ) {
+			OnCancel () ;
+		} 
+		this.Hide() ;
+	}
+
+	void Hide () {
+		this.gameObject.SetActive(false);
+		Destroy(this.gameObject);
+	}
+}
