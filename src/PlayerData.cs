@@ -3,7 +3,7 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using Parse;
-using Insecte_Base;
+using static Insecte_Base;
 using UnityEngine.Analytics;
 
 /// <summary>

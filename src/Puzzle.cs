@@ -115,13 +115,13 @@ public class Puzzle : BaseMode
 	}
 	
 	/// <summary>
-	/// An insect matches when each of its colours is either Aucune or one of the two usable
+	/// An insect matches when each of its colours is either None or one of the two usable
 	/// colours.
 	/// </summary>
 	private bool HaveGoodColors(Cameleon_Color.CameleonColors[] _usable, Cameleon_Color.CameleonColors[] _insect)
 	{
 		foreach (Cameleon_Color.CameleonColors	_couleurInsect in _insect) {
-			if (_couleurInsect != Cameleon_Color.CameleonColors.Aucune && _couleurInsect != _usable [0] && _couleurInsect != _usable [1]) {
+			if (_couleurInsect != Cameleon_Color.CameleonColors.None && _couleurInsect != _usable [0] && _couleurInsect != _usable [1]) {
 				return false;
 			}
 		}

@@ -127,7 +127,7 @@ public class Sniper : BaseMode
 	{
 		totalTime += 10;
 		// A continue grants 10 more seconds and 5 more shots.
-		nombreActions += 5;
+		SetNombreActions (nombreActions + 5);
 		base.ContinueAfterDefeat ();
 	}
 }

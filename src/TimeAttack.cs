@@ -81,9 +81,5 @@ public class TimeAttack : BaseMode
 	{
 		totalTime += 10;
 		base.ContinueAfterDefeat ();
-		
-		// Victory is rechecked right after the continue, so a score already at the threshold wins
-		// at once.
-		CheckVictory ();
 	}
 }

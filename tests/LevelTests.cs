@@ -1,0 +1,206 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The level scenes' jobs (J18 to J30), played from the start.</summary>
+public class LevelTests
+{
+	static Game At(int level, Action prepare = null)
+	{
+		Game g = new Game(() =>
+		{
+			Game.Returning(Enumerable.Range(1, level - 1).ToArray());
+			PlayerPrefs.SetString("Level_0012_Unlocked", "True");
+			if (prepare != null) prepare();
+		});
+		g.Play(level);
+		return g;
+	}
+
+	static int Time(Game g) { return int.Parse(GameObject.Find("TxtTime").GetComponent<UnityEngine.UI.Text>().text); }
+
+	[Fact]
+	public void J18_TheBannerEndsTheClockRunsATapMovesAndAnInsectOfTheColourIsEaten()
+	{
+		Game g = At(1);
+		g.Do("press UI_Ingame SkipTuto", "wait 4");
+		int t = Time(g);
+		g.Do("wait 2");
+		Assert.Equal(t - 2, Time(g));
+
+		g.Do("tap 600 180", "wait 1.5");
+		Assert.True(Cameleon_Manager.Instance.transform.position.x > 1.5f);
+
+		g.EatUntil(1, 10);
+		Assert.True(ScoreManager.GetScore() > 0);
+		Assert.True(Cameleon_Manager.Instance.Langue.GetComponentsInChildren<Cameleon_Langue>().Sum(l => l.NbrInsectesManges.Values.Sum()) > 0);
+	}
+
+	[Fact]
+	public void J18_AnInsectOfAnotherColourIsMissed()
+	{
+		Game h = At(3);
+		h.Do("press UI_Ingame SkipTuto", "wait 5");
+		Insecte_Base other = null;
+		for (int i = 0; i < 20 && other == null; i++)
+		{
+			other = h.Insects.FirstOrDefault(x => Game.Visible(x.gameObject) && !Cameleon_Manager.Instance.Color.HaveGoodColors(x.Color.GetColors()));
+			if (other == null) h.Do("wait 0.5");
+		}
+		Assert.NotNull(other);
+		h.Tap(other.gameObject);
+		h.Do("wait 1");
+		Assert.True(other != null);
+		Assert.Equal(0, ScoreManager.GetScore());
+	}
+
+	[Fact]
+	public void J19_TimeAttackWinsAtTheFirstStarAndLosesBelowIt()
+	{
+		Game g = At(2);
+		g.Do("press UI_Ingame SkipTuto", "wait 65");
+		Assert.Contains("Reach 60 points", g.Screen);
+		Assert.Contains("BtnLeave", g.Screen);
+
+		g = At(1);
+		g.Do("press UI_Ingame SkipTuto", "wait 4");
+		g.EatUntil(60, 40);
+		g.Do("wait 60");
+		Assert.Contains("BtnNext", g.Screen);
+	}
+
+	[Fact]
+	public void J25_VictorySavesTheBestScoreSharesAndNextGoesToTheMapOnTheNextLevel()
+	{
+		Game g = new Game(() => Game.Returning());
+		g.Do("wait 0.2", "press BtnFacebookConnect Click", "wait 0.5");
+		g.Play(1);
+		g.Do("press UI_Ingame SkipTuto", "wait 4");
+		g.EatUntil(60, 40);
+		Assert.True(g.WaitFor("BtnShare", 60));
+		g.Do("press Victory PressShare", "wait 0.2");
+		Assert.Contains("[Facebook] feed post", g.Log.ToString());
+		g.Do("press Victory PressNext", "wait 0.5");
+		Assert.Equal("01_MainMenu", Application.loadedLevelName);
+		int score = g.Data.GetLevelById(1).PersonnalScore;
+		Assert.True(score >= 60);
+		Assert.Equal(score, PlayerPrefs.GetInt("Level_0001_Score"));
+		Assert.False(PlayerPrefs.HasKey("LevelStarted"));
+		Assert.Equal(5, g.Player.CurrentLifes);
+		Assert.Contains("Level_0002: 2", g.Screen);
+	}
+
+	[Fact]
+	public void J26_ContinueForGoldResumesAndLeaveSpendsTheLife()
+	{
+		Game g = At(4, () => PlayerPrefs.SetInt("Player_Gold", 20));
+		g.Do("wait 60");
+		Assert.Contains("BtnContinue", g.Screen);
+		g.Do("press Defeat PressContinue", "wait 0.5");
+		Assert.Equal(11, g.Player.CurrentGold);
+		Assert.DoesNotContain("BtnContinue", g.Screen);
+		Assert.Equal("2", GameObject.Find("TxtNombre").GetComponent<UnityEngine.UI.Text>().text);
+		g.Do("wait 60", "press Defeat PressLeave", "wait 0.5");
+		Assert.Equal("01_MainMenu", Application.loadedLevelName);
+		Assert.Equal(4, g.Player.CurrentLifes);
+	}
+
+	[Fact]
+	public void J27_PauseStopsTheClockAndTheInsectsAndAnEarlyQuitIsFree()
+	{
+		Game g = At(4);
+		g.Do("wait 7", "press UI_Ingame Pause");
+		int t = Time(g);
+		Insecte_Base insect = g.Insects.First();
+		Vector3 p = insect.transform.position;
+		g.Do("wait 3");
+		Assert.Equal(t, Time(g));
+		Assert.Equal(p, insect.transform.position);
+		Assert.Contains("BtnResume", g.Screen);
+		g.Do("press Pause PressResume", "wait 2");
+		Assert.True(Time(g) < t);
+		g.Do("press UI_Ingame Pause", "press Pause PressQuit", "wait 0.5");
+		Assert.Equal(4, g.Player.CurrentLifes);
+
+		g = At(4);
+		g.Do("wait 2", "press UI_Ingame Pause", "press Pause PressQuit", "wait 0.5");
+		Assert.Equal("01_MainMenu", Application.loadedLevelName);
+		Assert.Equal(5, g.Player.CurrentLifes);
+	}
+
+	static string Number() { return GameObject.Find("TxtNombre").GetComponent<UnityEngine.UI.Text>().text; }
+
+	[Fact]
+	public void J20_EvasionLosesWhenEveryLifeEscapesAndWinsWithTheLivesLeftAsBonus()
+	{
+		Game g = At(4);
+		g.Do("wait 60");
+		Assert.Equal("0", Number());
+		Assert.Contains("Let no mosquito escape", g.Screen);
+
+		g = At(4);
+		g.Do("wait 3");
+		g.EatUntil(int.MaxValue, 40);
+		Assert.True(int.Parse(Number()) > 0);
+		Assert.True(g.WaitFor("TxtTitre: Lives left", 60));
+		Assert.True(g.WaitFor("BtnNext", 10));
+		Assert.True(g.Data.GetLevelById(4).PersonnalScore >= ScoreManager.GetScore() - 1);
+	}
+
+	[Fact]
+	public void J21_InvasionLosesALifeForEachEscapeAndWinsWhenTheClockEnds()
+	{
+		Game g = At(8);
+		g.Do("wait 40");
+		Assert.Contains("Let no insect escape", g.Screen);
+
+		g = At(8);
+		g.Do("wait 3");
+		g.EatUntil(int.MaxValue, 90);
+		Assert.True(g.WaitFor("BtnNext", 10));
+	}
+
+	[Fact]
+	public void J22_RegimeWinsOnceTheListIsEatenAndLosesWhenTheClockEnds()
+	{
+		Game g = At(6);
+		g.Do("press UI_Ingame SkipTuto", "wait 70");
+		Assert.Contains("Eat the insects of your diet", g.Screen);
+
+		g = At(6);
+		g.Do("press UI_Ingame SkipTuto", "wait 4");
+		Assert.Contains("TxtQuantity: 3", g.Screen);
+		g.EatUntil(int.MaxValue, 50);
+		g.Do("wait 5");
+		Assert.Contains("BtnNext", g.Screen);
+	}
+
+	[Fact]
+	public void J23_SniperEndsWhenTheShotsAreSpentAndTheScoreDecides()
+	{
+		Game g = At(7);
+		g.Do("wait 4");
+		string shots = Number();
+		g.Do("tap 700 1200", "wait 1");
+		Assert.Equal(int.Parse(shots) - 1, int.Parse(Number()));
+		for (int i = 1; i < int.Parse(shots); i++) g.Do("tap 700 1200", "wait 0.6");
+		g.Do("wait 2");
+		Assert.Equal("0", Number());
+		Assert.Contains("Reach 100 points", g.Screen);
+	}
+
+	[Fact]
+	public void J24_PuzzleWinsWhenEveryInsectIsEatenAndStopsWhenNoneLeftCanBe()
+	{
+		Game g = At(10);
+		g.Do("wait 4", "tap 600 180", "wait 2", "tap 540 840", "wait 1", "tap 330 1020", "wait 1", "tap 120 180", "wait 2.5", "tap 180 840", "wait 8");
+		Assert.Contains("BtnNext", g.Screen);
+
+		g = At(10);
+		g.Do("wait 4", "tap 600 180", "wait 2", "tap 330 1020", "wait 1", "tap 120 180", "wait 2.5", "tap 180 840", "wait 3");
+		Assert.Contains("No more moves!", g.Screen);
+		g.Do("wait 5");
+		Assert.Contains("Eat every insect", g.Screen);
+	}
+}
