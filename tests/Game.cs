@@ -58,6 +58,7 @@ public class Game
 		{
 			last = Host.Command(c);
 			Assert.DoesNotContain("error:", last);
+			Assert.DoesNotContain(Engine.Errors, e => e.Contains("Exception:"));
 		}
 		return last;
 	}
