@@ -67,6 +67,22 @@ public class Game
 	public DataManager Data { get { return DataManager.GetInstance(); } }
 	public PlayerData Player { get { return Data.PlayerData; } }
 
+	/// <summary>The level started from the map, every level before it won and the first bridge lifted.</summary>
+	public static Game At(int level, Action prepare = null)
+	{
+		Game g = new Game(() =>
+		{
+			Returning(Enumerable.Range(1, level - 1).ToArray());
+			PlayerPrefs.SetString("Level_0012_Unlocked", "True");
+			if (prepare != null) prepare();
+		});
+		g.Play(level);
+		return g;
+	}
+
+	/// <summary>The level's clock as it shows.</summary>
+	public int Clock { get { return int.Parse(GameObject.Find("TxtTime").GetComponent<UnityEngine.UI.Text>().text); } }
+
 	/// <summary>From the home screen: the map, the level's panel, its Play (Play alone while level 1 has no score).</summary>
 	public void Play(int level)
 	{

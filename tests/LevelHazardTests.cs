@@ -6,20 +6,6 @@ using Xunit;
 /// <summary>Boosters and bonus insects (J28), hazards and helpers (J29), tutorials (J30), played from the start.</summary>
 public class LevelHazardTests
 {
-	static Game At(int level, Action prepare = null)
-	{
-		Game g = new Game(() =>
-		{
-			Game.Returning(Enumerable.Range(1, level - 1).ToArray());
-			PlayerPrefs.SetString("Level_0012_Unlocked", "True");
-			if (prepare != null) prepare();
-		});
-		g.Play(level);
-		return g;
-	}
-
-	static int Time(Game g) { return int.Parse(GameObject.Find("TxtTime").GetComponent<UnityEngine.UI.Text>().text); }
-
 	/// <summary>Waits, a quarter second at a time, until look finds something; null if it never does.</summary>
 	static T Until<T>(Game g, Func<T> look, float seconds) where T : class
 	{
@@ -40,7 +26,7 @@ public class LevelHazardTests
 	[Fact]
 	public void J28_ABoosterTakenIsActiveFromTheStartItsBonusInsectStartsItsEffectAndLeavingSpendsIt()
 	{
-		Game g = At(4, () =>
+		Game g = Game.At(4, () =>
 		{
 			PlayerPrefs.SetString("Bonus_Unlocked_SuperVitesse", "True");
 			PlayerPrefs.SetInt("Bonus_Quantity_SuperVitesse", 2);
@@ -68,7 +54,7 @@ public class LevelHazardTests
 	[Fact]
 	public void J29_StonesStopTheTongueAndAShieldTakesThreeHitsBeforeItsInsectCanBeEaten()
 	{
-		Game g = At(17);
+		Game g = Game.At(17);
 		int obstacles = 0;
 		Cameleon_Manager.Instance.Langue.OnHitObstacle += () => obstacles++;
 		g.Tap(GameObject.Find("Rocher"));
@@ -95,7 +81,7 @@ public class LevelHazardTests
 	[Fact]
 	public void J29_ABombardiersBombStunsTheChameleonUnderIt()
 	{
-		Game g = At(7);
+		Game g = Game.At(7);
 		int stuns = 0;
 		Cameleon_Manager.Instance.OnGetStun += () => stuns++;
 		Bomb bomb = Until(g, () => Live<Bomb>(), 20);
@@ -117,7 +103,7 @@ public class LevelHazardTests
 	[Fact]
 	public void J29_TheIceFlowerFreezesAndTheColourFlowerRecoloursTheInsectsAroundIt()
 	{
-		Game g = At(11);
+		Game g = Game.At(11);
 		FleurGlace ice = Until(g, () => Around(g, Live<FleurGlace>()).Length > 0 ? Live<FleurGlace>() : null, 20);
 		Assert.NotNull(ice);
 		Insecte_Base[] near = Around(g, ice);
@@ -126,7 +112,7 @@ public class LevelHazardTests
 		Assert.All(near, x => Assert.True(x.GetComponent<Insect_Freeze>().Frozen));
 		Assert.NotNull(GameObject.Find("Glacon(Clone)"));
 
-		g = At(9);
+		g = Game.At(9);
 		FleurCouleur flower = Until(g, () => { FleurCouleur f = Live<FleurCouleur>(); return Around(g, f).Any(x => x.Color.GetColors().Any(c => c != f.couleur)) ? f : null; }, 30);
 		Assert.NotNull(flower);
 		near = Around(g, flower);
@@ -138,7 +124,7 @@ public class LevelHazardTests
 	[Fact]
 	public void J29_TheSpiderComesDownAndATongueOnItSendsItBackUp()
 	{
-		Game g = At(14);
+		Game g = Game.At(14);
 		Araignee spider = Live<Araignee>();
 		float top = spider.transform.position.y;
 		Assert.True(g.WaitFor("Hit the spider with your tongue", 15));
@@ -153,7 +139,7 @@ public class LevelHazardTests
 	[Fact]
 	public void J30_TheTongueTutorialGuidesStepByStepThenStartsTheClock()
 	{
-		Game g = At(1);
+		Game g = Game.At(1);
 		Assert.True(g.WaitFor("TxtTuto: Tap an insect to shoot your tongue at it.", 2));
 		Assert.Contains("TapHere: Tap here", g.Screen);
 		Assert.DoesNotContain("TxtTime", g.Screen);
@@ -164,9 +150,9 @@ public class LevelHazardTests
 		Assert.True(g.WaitFor("TxtObjectifs", 8));
 		Assert.DoesNotContain("TxtTuto", g.Screen);
 		g.Do("wait 3.5");
-		int t = Time(g);
+		int t = g.Clock;
 		g.Do("wait 2");
-		Assert.Equal(t - 2, Time(g));
+		Assert.Equal(t - 2, g.Clock);
 	}
 
 	[Fact]
@@ -175,7 +161,7 @@ public class LevelHazardTests
 		// Level 1's skip is LevelTests.J18's start.
 		foreach (int level in new[] { 2, 3, 5, 6, 9, 11, 14, 17 })
 		{
-			Game g = At(level);
+			Game g = Game.At(level);
 			Assert.True(g.WaitFor("TxtTuto", 2));
 			Assert.False(BaseMode.BaseInstance.GameStart);
 			g.Do("press UI_Ingame SkipTuto", "wait 1.2");

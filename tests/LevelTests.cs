@@ -6,28 +6,14 @@ using Xunit;
 /// <summary>The level scenes' jobs (J18 to J30), played from the start.</summary>
 public class LevelTests
 {
-	static Game At(int level, Action prepare = null)
-	{
-		Game g = new Game(() =>
-		{
-			Game.Returning(Enumerable.Range(1, level - 1).ToArray());
-			PlayerPrefs.SetString("Level_0012_Unlocked", "True");
-			if (prepare != null) prepare();
-		});
-		g.Play(level);
-		return g;
-	}
-
-	static int Time(Game g) { return int.Parse(GameObject.Find("TxtTime").GetComponent<UnityEngine.UI.Text>().text); }
-
 	[Fact]
 	public void J18_TheBannerEndsTheClockRunsATapMovesAndAnInsectOfTheColourIsEaten()
 	{
-		Game g = At(1);
+		Game g = Game.At(1);
 		g.Do("press UI_Ingame SkipTuto", "wait 4");
-		int t = Time(g);
+		int t = g.Clock;
 		g.Do("wait 2");
-		Assert.Equal(t - 2, Time(g));
+		Assert.Equal(t - 2, g.Clock);
 
 		g.Do("tap 600 180", "wait 1.5");
 		Assert.True(Cameleon_Manager.Instance.transform.position.x > 1.5f);
@@ -40,7 +26,7 @@ public class LevelTests
 	[Fact]
 	public void J18_AnInsectOfAnotherColourIsMissed()
 	{
-		Game h = At(3);
+		Game h = Game.At(3);
 		h.Do("press UI_Ingame SkipTuto", "wait 5");
 		Insecte_Base other = null;
 		for (int i = 0; i < 20 && other == null; i++)
@@ -58,12 +44,12 @@ public class LevelTests
 	[Fact]
 	public void J19_TimeAttackWinsAtTheFirstStarAndLosesBelowIt()
 	{
-		Game g = At(2);
+		Game g = Game.At(2);
 		g.Do("press UI_Ingame SkipTuto", "wait 65");
 		Assert.Contains("Reach 60 points", g.Screen);
 		Assert.Contains("BtnLeave", g.Screen);
 
-		g = At(1);
+		g = Game.At(1);
 		g.Do("press UI_Ingame SkipTuto", "wait 4");
 		g.EatUntil(60, 40);
 		g.Do("wait 60");
@@ -94,7 +80,7 @@ public class LevelTests
 	[Fact]
 	public void J26_ContinueForGoldResumesAndLeaveSpendsTheLife()
 	{
-		Game g = At(4, () => PlayerPrefs.SetInt("Player_Gold", 20));
+		Game g = Game.At(4, () => PlayerPrefs.SetInt("Player_Gold", 20));
 		g.Do("wait 60");
 		Assert.Contains("BtnContinue", g.Screen);
 		g.Do("press Defeat PressContinue", "wait 0.5");
@@ -109,21 +95,21 @@ public class LevelTests
 	[Fact]
 	public void J27_PauseStopsTheClockAndTheInsectsAndAnEarlyQuitIsFree()
 	{
-		Game g = At(4);
+		Game g = Game.At(4);
 		g.Do("wait 7", "press UI_Ingame Pause");
-		int t = Time(g);
+		int t = g.Clock;
 		Insecte_Base insect = g.Insects.First();
 		Vector3 p = insect.transform.position;
 		g.Do("wait 3");
-		Assert.Equal(t, Time(g));
+		Assert.Equal(t, g.Clock);
 		Assert.Equal(p, insect.transform.position);
 		Assert.Contains("BtnResume", g.Screen);
 		g.Do("press Pause PressResume", "wait 2");
-		Assert.True(Time(g) < t);
+		Assert.True(g.Clock < t);
 		g.Do("press UI_Ingame Pause", "press Pause PressQuit", "wait 0.5");
 		Assert.Equal(4, g.Player.CurrentLifes);
 
-		g = At(4);
+		g = Game.At(4);
 		g.Do("wait 2", "press UI_Ingame Pause", "press Pause PressQuit", "wait 0.5");
 		Assert.Equal("01_MainMenu", Application.loadedLevelName);
 		Assert.Equal(5, g.Player.CurrentLifes);
@@ -134,12 +120,12 @@ public class LevelTests
 	[Fact]
 	public void J20_EvasionLosesWhenEveryLifeEscapesAndWinsWithTheLivesLeftAsBonus()
 	{
-		Game g = At(4);
+		Game g = Game.At(4);
 		g.Do("wait 60");
 		Assert.Equal("0", Number());
 		Assert.Contains("Let no mosquito escape", g.Screen);
 
-		g = At(4);
+		g = Game.At(4);
 		g.Do("wait 3");
 		g.EatUntil(int.MaxValue, 40);
 		Assert.True(int.Parse(Number()) > 0);
@@ -151,11 +137,11 @@ public class LevelTests
 	[Fact]
 	public void J21_InvasionLosesALifeForEachEscapeAndWinsWhenTheClockEnds()
 	{
-		Game g = At(8);
+		Game g = Game.At(8);
 		g.Do("wait 40");
 		Assert.Contains("Let no insect escape", g.Screen);
 
-		g = At(8);
+		g = Game.At(8);
 		g.Do("wait 3");
 		g.EatUntil(int.MaxValue, 90);
 		Assert.True(g.WaitFor("BtnNext", 10));
@@ -164,11 +150,11 @@ public class LevelTests
 	[Fact]
 	public void J22_RegimeWinsOnceTheListIsEatenAndLosesWhenTheClockEnds()
 	{
-		Game g = At(6);
+		Game g = Game.At(6);
 		g.Do("press UI_Ingame SkipTuto", "wait 70");
 		Assert.Contains("Eat the insects of your diet", g.Screen);
 
-		g = At(6);
+		g = Game.At(6);
 		g.Do("press UI_Ingame SkipTuto", "wait 4");
 		Assert.Contains("TxtQuantity: 3", g.Screen);
 		g.EatUntil(int.MaxValue, 50);
@@ -179,7 +165,7 @@ public class LevelTests
 	[Fact]
 	public void J23_SniperEndsWhenTheShotsAreSpentAndTheScoreDecides()
 	{
-		Game g = At(7);
+		Game g = Game.At(7);
 		g.Do("wait 4");
 		string shots = Number();
 		g.Do("tap 700 1200", "wait 1");
@@ -193,11 +179,11 @@ public class LevelTests
 	[Fact]
 	public void J24_PuzzleWinsWhenEveryInsectIsEatenAndStopsWhenNoneLeftCanBe()
 	{
-		Game g = At(10);
+		Game g = Game.At(10);
 		g.Do("wait 4", "tap 600 180", "wait 2", "tap 540 840", "wait 1", "tap 330 1020", "wait 1", "tap 120 180", "wait 2.5", "tap 180 840", "wait 8");
 		Assert.Contains("BtnNext", g.Screen);
 
-		g = At(10);
+		g = Game.At(10);
 		g.Do("wait 4", "tap 600 180", "wait 2", "tap 330 1020", "wait 1", "tap 120 180", "wait 2.5", "tap 180 840", "wait 3");
 		Assert.Contains("No more moves!", g.Screen);
 		g.Do("wait 5");

@@ -65,7 +65,6 @@ namespace UnityEngine
 		public Transform transform { get { return (Transform)components[0]; } }
 		public GameObject gameObject { get { return this; } }
 		public bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-		bool ActiveSelfFlag { get { return activeSelf; } }
 
 		public static GameObject Find(string name) { return Engine.Find(name); }
 
@@ -177,7 +176,7 @@ namespace UnityEngine
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		[NonSerialized] internal Transform parentTransform;
 		[NonSerialized] internal readonly List<Transform> children = new List<Transform>();
@@ -257,7 +256,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 	}
 
 	public class RectTransform : Transform
