@@ -268,12 +268,13 @@ public class Cameleon_Langues_Manager : MonoBehaviour {
 		// Incrémente le nombre de chaque insectes mangés
 		foreach( Cameleon_Langue langue in langues ){
 
-			// Adds this run's totals per type from every tongue; calling it twice counts them
-			// twice, since the dictionaries are never cleared.
+			// Adds what each tongue ate since the last call, then clears it, so that a Continue
+			// and the win after it don't count it twice.
 			foreach( Insecte_Base.TypeInsect type in langue.NbrInsectesManges.Keys ){
 
 				dataManager.PlayerData.IncrementEatInsect( type, langue.NbrInsectesManges[ type ] );
 			}
+			langue.NbrInsectesManges.Clear();
 
 		}
 

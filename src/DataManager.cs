@@ -33,6 +33,7 @@ public class DataManager : MonoBehaviour
 	List<AppRequestData> appRequests = new List<AppRequestData>();
 	bool dataLoaded;
 	bool loadedOnline;
+	string unfinishedLevelStart;
 
 	FBParseConnector connector;
 
@@ -65,7 +66,12 @@ public class DataManager : MonoBehaviour
 	{
 		DontDestroyOnLoad(gameObject);
 		LoadGameData();
+		// A level left unfinished in the last run costs its life on the local save now, and on the
+		// online save when it loads; each is saved at once.
+		unfinishedLevelStart = PlayerPrefs.GetString("LevelStarted", null);
 		LoadLocalData();
+		if (unfinishedLevelStart != null)
+			SaveData();
 
 		connector = FBParseConnector.GetInstance();
 		connector.OnReadyToStartGameOnline += LoadOnlineData;
@@ -186,6 +192,8 @@ public class DataManager : MonoBehaviour
 			while (!upload.IsCompleted)
 				yield return null;
 		}
+		else if (unfinishedLevelStart != null)
+			PlayerPrefs.SetString("LevelStarted", unfinishedLevelStart);
 
 		playerData.LoadOnlineData();
 		Dictionary<string, object> scores = user.Get<Dictionary<string, object>>("scores");
@@ -198,6 +206,11 @@ public class DataManager : MonoBehaviour
 
 		loadedOnline = true;
 		dataLoaded = true;
+		if (unfinishedLevelStart != null)
+		{
+			unfinishedLevelStart = null;
+			SaveData();
+		}
 		if (OnOnlineDataLoaded != null)
 			OnOnlineDataLoaded();
 

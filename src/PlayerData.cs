@@ -272,11 +272,15 @@ public class PlayerData{
         PlayerPrefs.SetString("pictureURL", pictureURL);
         saveId++;
         PlayerPrefs.SetInt("Player_SaveId", saveId);
-        // Only writes as many slots as there are friends; entries in higher slots stay in
-        // PlayerPrefs and are read back on the next local load.
+        // Writes a slot per friend and removes the higher slots of an earlier, longer list, so
+        // that the next local load reads back only these friends.
         for (int i = 0; i < helpingFriends.Count; i++)
         {
             PlayerPrefs.SetString("HelpingFriend_" + i, helpingFriends[i]);
+        }
+        for (int i = helpingFriends.Count; PlayerPrefs.HasKey("HelpingFriend_" + i); i++)
+        {
+            PlayerPrefs.DeleteKey("HelpingFriend_" + i);
         }
         PlayerPrefs.SetInt("PurchasesNbr", purchasesNbr);
         PlayerPrefs.SetString("LastAdObtainedDate", lastAdObtainedDate.ToString());
@@ -339,11 +343,12 @@ public class PlayerData{
     {
         if (PlayerPrefs.HasKey("LevelStarted"))
         {
+            int previousLifesNbr = currentLifes;
             IncreaseCurrentLifes(-1);
             DateTime levelStarted = DateTime.Parse(PlayerPrefs.GetString("LevelStarted"));
-            // The refill timer never moves backwards, so the unfinished level's start time does
-            // not restart it.
-            if (levelStarted > lastLifeObtainedDate)
+            // As in DecrementLifes, the refill timer starts (at the level's start) only when the
+            // life is lost from full; otherwise the running countdown is kept.
+            if (previousLifesNbr == maxLifes)
             {
                 lastLifeObtainedDate = levelStarted;
             }

@@ -235,7 +235,8 @@ public class UI_PanneauLevel : MonoBehaviour
             }
             
         	PlayerPrefs.SetString("LevelStarted", System.DateTime.Now.ToString());
-            PlayerPrefs.Save();
+            // Saved with the lives as they are now, refills included: a level left unfinished costs its life from them.
+            DataManager.GetInstance().SaveData();
 
             ParseAnalyticsManager.TrackEventAsync("StartLevel", new Dictionary<string, string>{{"levelId", currentLevel.LevelId.ToString()}, {"levelType", currentLevel.GameObjectiveType.ToString()}, {"bonuses", bonus}});
             UnityAnalyticsManager.GetInstance().CustomEvent("StartLevel", new Dictionary<string, object>{{"levelId", currentLevel.LevelId.ToString()}, {"levelType", currentLevel.GameObjectiveType.ToString()}, {"bonuses", bonus}});

@@ -93,6 +93,25 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void InsectsEatenAreCountedOnceHoweverManyContinuesTheLevelTakes()
+	{
+		Game g = Game.At(2, () => PlayerPrefs.SetInt("Player_Gold", 20));
+		g.Do("press UI_Ingame SkipTuto", "wait 4");
+		g.EatUntil(1, 20);
+		int eaten = Cameleon_Manager.Instance.Langue.GetComponentsInChildren<Cameleon_Langue>().Sum(l => l.NbrInsectesManges.Values.Sum());
+		for (int i = 0; i < 2; i++)
+		{
+			Assert.True(g.WaitFor("BtnContinue", 90));
+			g.Do("press Defeat PressContinue", "wait 0.5");
+			Assert.Equal(eaten, EatenSaved(g));
+		}
+		// The counts are kept across a restart.
+		Assert.Equal(eaten, EatenSaved(g.Restart()));
+	}
+
+	static int EatenSaved(Game g) { return Enum.GetValues(typeof(Insecte_Base.TypeInsect)).Cast<Insecte_Base.TypeInsect>().Sum(t => g.Player.GetEatInsectNbr(t)); }
+
+	[Fact]
 	public void J27_PauseStopsTheClockAndTheInsectsAndAnEarlyQuitIsFree()
 	{
 		Game g = Game.At(4);

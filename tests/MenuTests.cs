@@ -124,6 +124,35 @@ public class MenuTests
 		Assert.Matches("LifesTemps: 2\\d", s);
 	}
 
+	[Fact]
+	public void J4_ALevelLeftUnfinishedCostsOneLifeAtTheNextStartOfflineAndOnline()
+	{
+		// The refills earned before the level are kept, and the cost stays after a further start.
+		Game g = Game.At(2, () => { PlayerPrefs.SetInt("Player_Lifes", 1); PlayerPrefs.SetString("LastLifeUpdateTime", DateTime.Now.AddMinutes(-200).ToString()); });
+		g = g.Restart();
+		Assert.Equal(4, g.Player.CurrentLifes);
+		g = g.Restart();
+		Assert.Equal(4, g.Player.CurrentLifes);
+
+		// Below full, the countdown goes on as when the level is quit from the pause.
+		g = Game.At(2, () => { PlayerPrefs.SetInt("Player_Lifes", 3); PlayerPrefs.SetString("LastLifeUpdateTime", DateTime.Now.AddMinutes(-25).ToString()); });
+		g = g.Restart();
+		Assert.Equal(2, g.Player.CurrentLifes);
+		Assert.InRange(g.Player.GetRemainingTimeBeforeLife().TotalMinutes, 4, 5.1);
+
+		// Online, the online save pays it too.
+		g = new Game(() => Game.Returning(1));
+		g.Do("wait 0.2", "press BtnFacebookConnect Click", "wait 0.5");
+		g.Play(2);
+		for (int i = 0; i < 2; i++)
+		{
+			g = g.Restart();
+			g.Do("wait 0.5");
+			Assert.True(g.Data.GameLoadedOnline());
+			Assert.Equal(4, g.Player.CurrentLifes);
+		}
+	}
+
 	static Game OnMap(Action prepare = null)
 	{
 		Game g = new Game(() => { Game.Returning(1); if (prepare != null) prepare(); });

@@ -114,6 +114,10 @@ public class OnlineTests
 		for (int i = 0; i < 3; i++) g.Do("press BtnAccept#4 Click", "wait 0.2");
 		Assert.False(g.Data.IsLevelLocked(level12));
 		Assert.Empty(g.Player.HelpingFriends);
+		g.Data.ManuallyLogOut();
+		g.Do("wait 0.3");
+		Assert.False(g.Data.GameLoadedOnline());
+		Assert.Empty(g.Player.HelpingFriends);
 
 		// The next bridge, paid with gold.
 		g = new Game(() => { Game.Returning(Enumerable.Range(1, 23).ToArray()); PlayerPrefs.SetInt("Player_Gold", 15); });

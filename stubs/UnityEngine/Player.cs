@@ -275,7 +275,13 @@ namespace UnityEngine
 		{
 			if (values == null) return;
 			Directory.CreateDirectory(Engine.SaveFolder);
-			File.WriteAllText(FilePath, JsonSerializer.Serialize(values.ToDictionary(p => p.Key, p => p.Value is float ? (object)(double)(float)p.Value : p.Value)));
+			File.WriteAllText(FilePath, JsonSerializer.Serialize(values.ToDictionary(p => p.Key, p => p.Value is float ? JsonDocument.Parse(FloatText((float)p.Value)).RootElement : p.Value)));
+		}
+		/// <summary>A float keeps a decimal point, so that Reload tells it from an int.</summary>
+		static string FloatText(float value)
+		{
+			string text = value.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
+			return text.Contains('.') || text.Contains('E') ? text : text + ".0";
 		}
 	}
 
