@@ -59,9 +59,9 @@ public static class SocialManager
 	/// </summary>
 	public static void SendBestScore(int _bestScore)
 	{
-		// The second argument is passed as the empty string, with the result only logged.
+		// Reports to the leaderboard that ShowLeaderboard opens, with the result only logged.
 		if(logged)
-			PlayGamesPlatform.Instance.ReportScore(_bestScore, string.Empty, SendScoreSuccess);
+			PlayGamesPlatform.Instance.ReportScore(_bestScore, "CgkIjrCD0-8OEAIQAQ", SendScoreSuccess);
 	}
 
 	private static void SendScoreSuccess(bool _sucess)

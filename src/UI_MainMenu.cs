@@ -265,17 +265,16 @@ public class UI_MainMenu : MonoBehaviour {
         {
             SocialManager.ShowAchievments();
 
-            // Levels 30, 60 and 90 are checked in that order, and only the first with a score
-            // completes its achievement.
+            // Each of levels 30, 60 and 90 with a score completes its chapter's achievement.
             if (dataManager.GetLevelById(30).PersonnalScore > 0)
             {
                 SocialManager.CompleteAchievementEndChapterOne();
             }
-            else if (dataManager.GetLevelById(60).PersonnalScore > 0)
+            if (dataManager.GetLevelById(60).PersonnalScore > 0)
             {
                 SocialManager.CompleteAchievementEndChapterTwo();
             }
-            else if (dataManager.GetLevelById(90).PersonnalScore > 0)
+            if (dataManager.GetLevelById(90).PersonnalScore > 0)
             {
                 SocialManager.CompleteAchievementEndChapterThree();
             }

@@ -252,13 +252,20 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J15_PlayGamesSignsInAndShowsAchievements()
+	public void J15_PlayGamesSignsInShowsAchievementsReportsEachChapterAndTheBestScore()
 	{
-		Game g = OnMap();
+		Game g = OnMap(() => Game.Returning(30, 60));
 		g.Do("press BtnOptions Click", "press BtnPlayGames Click", "wait 0.2");
 		Assert.True(SocialManager.Logged);
 		Assert.Equal("true", PlayerPrefs.GetString("GameCenterAutoLog"));
-		Assert.Contains("[PlayGames] achievements shown", g.Log.ToString());
+		string log = g.Log.ToString();
+		Assert.Contains("[PlayGames] achievements shown", log);
+		Assert.Contains("achievement CgkIqsfSgP4HEAIQAQ at 100%", log);
+		Assert.Contains("achievement CgkIqsfSgP4HEAIQAw at 100%", log);
+		Assert.DoesNotContain("achievement CgkIqsfSgP4HEAIQBA", log);
+
+		g.Do("press Level_0001 Click", "wait 0.2", "press BtnJouerNiveau Click", "wait 0.2");
+		Assert.Contains("[PlayGames] score 1500 to leaderboard 'CgkIjrCD0-8OEAIQAQ'", g.Log.ToString());
 	}
 
 	[Fact]
