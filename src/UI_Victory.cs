@@ -24,13 +24,12 @@ public class UI_Victory : MonoBehaviour{
 	/// <param name="_currentScore">Current score.</param>
 	public void Show (LevelData _currentLevel, int _currentScore){	
 		// Shows the win panel, stores the new score, saves the game and sends the win to the
-		// analytics services. The best score text is built before UpdatePersonnalScore runs, so it
-		// shows the best score from before this run.
+		// analytics services. The best score text is built after UpdatePersonnalScore runs, so it
+		// includes this run's score.
 		currentLevel = _currentLevel;
 		
 		//Textes
 		txtTitle.text = string.Format (TraductionManager.GetTrad("panneauLevel_titleLevel"), currentLevel.LevelId );	
-		bestScore.text = string.Format (TraductionManager.GetTrad("panneauLevel_meilleurScoreValeur"), currentLevel.PersonnalScore );	
 		currentScore.text = string.Format (TraductionManager.GetTrad("panneauLevel_meilleurScoreValeur"), _currentScore );
 		
 		// A stored personal score of zero is read as the level never having been won. PressNext
@@ -41,6 +40,7 @@ public class UI_Victory : MonoBehaviour{
 		// The stars are counted from the level data, so the personal score has to be updated
 		// before InitObjectives runs.
 		currentLevel.UpdatePersonnalScore(_currentScore);
+		bestScore.text = string.Format (TraductionManager.GetTrad("panneauLevel_meilleurScoreValeur"), currentLevel.PersonnalScore );	
 		
 		//Etoiles
 		InitObjectives();

@@ -65,6 +65,7 @@ public class LevelTests
 		g.Do("press UI_Ingame SkipTuto", "wait 4");
 		g.EatUntil(60, 40);
 		Assert.True(g.WaitFor("BtnShare", 60));
+		Assert.Equal(Shown("TxtScore"), Shown("TxtMeilleurScore"));
 		g.Do("press Victory PressShare", "wait 0.2");
 		Assert.Contains("[Facebook] feed post", g.Log.ToString());
 		g.Do("press Victory PressNext", "wait 0.5");
@@ -75,6 +76,19 @@ public class LevelTests
 		Assert.False(PlayerPrefs.HasKey("LevelStarted"));
 		Assert.Equal(5, g.Player.CurrentLifes);
 		Assert.Contains("Level_0002: 2", g.Screen);
+
+		// A lower score leaves the best as it was.
+		g = Game.At(1, () => Game.Returning(1));
+		g.Do("press UI_Ingame SkipTuto", "wait 4");
+		g.EatUntil(60, 40);
+		Assert.True(g.WaitFor("TxtMeilleurScore", 60));
+		Assert.Contains("500", Shown("TxtMeilleurScore"));
+		Assert.DoesNotContain("500", Shown("TxtScore"));
+	}
+
+	static string Shown(string text)
+	{
+		return GameObject.Find(text).GetComponent<UnityEngine.UI.Text>().text;
 	}
 
 	[Fact]
