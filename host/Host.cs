@@ -66,6 +66,8 @@ public static class Host
 		GameObject go = n.Length == 1 ? GameObject.Find(name)
 			: Engine.SceneObjects.Where(g => g.activeInHierarchy && g.name == n[0]).Skip(int.Parse(n[1]) - 1).FirstOrDefault();
 		if (go == null) return "error: press: no active object '" + name + "'";
+		Selectable button = go.GetComponent<Selectable>();
+		if (button != null && !button.interactable) return "refused: " + name + " is not interactable";
 		foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>())
 		{
 			MethodInfo m = b.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
@@ -96,8 +98,10 @@ public static class Host
 		foreach (GameObject go in Engine.SceneObjects.Where(g => g.activeInHierarchy))
 		{
 			Text text = go.GetComponent<Text>();
-			if (text != null && text.enabled && text.text.Length > 0) sb.Append("  " + go.name + ": " + text.text.Replace("\n", " / ") + "\n");
-			else if (go.GetComponent<Button>() != null) sb.Append("  [" + go.name + "]\n");
+			Selectable button = go.GetComponent<Selectable>();
+			string off = button != null && !button.interactable ? " (off)" : "";
+			if (text != null && text.enabled && text.text.Length > 0) sb.Append("  " + go.name + ": " + text.text.Replace("\n", " / ") + off + "\n");
+			else if (button != null) sb.Append("  [" + go.name + "]" + off + "\n");
 			Image image = go.GetComponent<Image>();
 			if (text == null && image != null && image.enabled && image.sprite != null)
 				sb.Append("  " + go.name + ": image " + image.sprite.name + (image.color == Color.white ? "" : " (tinted)")

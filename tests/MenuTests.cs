@@ -195,8 +195,12 @@ public class MenuTests
 	[Fact]
 	public void J6_BoosterShopSellsTiersForGoldAndRefusesWithoutIt()
 	{
-		Game g = OnMap(() => PlayerPrefs.SetInt("Player_Gold", 10));
-		g.Do("press Level_0002 Click", "wait 0.2", "press ToggleBonus(Clone) Click", "wait 0.1");
+		Game g = OnMap(() => { PlayerPrefs.SetInt("Player_Gold", 10); PlayerPrefs.SetString("Bonus_Unlocked_Temps", "True"); PlayerPrefs.SetString("Bonus_Unlocked_MultiplesLangues", "True"); });
+		g.Do("press Level_0002 Click", "wait 0.2");
+		Assert.Contains("[ToggleBonus(Clone)] (off)", g.Screen);
+		Assert.StartsWith("refused", g.Do("press ToggleBonus(Clone)#3 Click"));
+		Assert.False(UI_PanneauAchatBonus.open);
+		g.Do("press ToggleBonus(Clone) Click", "wait 0.1");
 		Assert.True(UI_PanneauAchatBonus.open);
 		BonusData temps = g.Data.GetBonus(BonusData.BonusType.Temps);
 		g.Do("press Tier_2 Click");
