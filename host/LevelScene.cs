@@ -518,7 +518,8 @@ public static class LevelScene
 		Blocker("Rocher", new Vector3(-0.2f, 3.2f, 0f)).AddComponent<MoveGroupOfPierre>().pierreGroup = pierres;
 		GameObject feuille = Blocker("Feuille", new Vector3(2.6f, 2.4f, 0f));
 		Rigidbody2D body = feuille.AddComponent<Rigidbody2D>();
-		body.isKinematic = true;
+		body.gravityScale = 0f;
+		body.drag = 10f;
 		feuille.AddComponent<ImpulseBloquer>();
 	}
 

@@ -52,7 +52,7 @@ public class LevelHazardTests
 	}
 
 	[Fact]
-	public void J29_StonesStopTheTongueAndAShieldTakesThreeHitsBeforeItsInsectCanBeEaten()
+	public void J29_StonesStopTheTongueTheLeafIsPushedAndAShieldTakesThreeHitsBeforeItsInsectCanBeEaten()
 	{
 		Game g = Game.At(17);
 		int obstacles = 0;
@@ -76,6 +76,18 @@ public class LevelHazardTests
 		g.EatUntil(1, 10);
 		Assert.True(bourdon == null);
 		Assert.True(ScoreManager.GetScore() > 0);
+
+		// The leaf is pushed by the tongue and comes to rest above.
+		GameObject feuille = GameObject.Find("Feuille");
+		Vector3 before = feuille.transform.position;
+		g.Tap(GameObject.Find("Branche_Rouge"));
+		g.Do("wait 1");
+		g.Tap(feuille);
+		g.Do("wait 2");
+		Vector3 after = feuille.transform.position;
+		Assert.InRange(after.y - before.y, 0.5f, 2f);
+		g.Do("wait 1");
+		Assert.Equal(after.y, feuille.transform.position.y, 2);
 	}
 
 	[Fact]

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): 2D colliders, rigidbodies, raycasts and layers. Shapes are
-// boxes and circles; rigidbodies move by velocity and gravity, with no contact response.
+// boxes and circles; rigidbodies move by velocity, gravity and drag, with no contact response.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -98,6 +98,7 @@ namespace UnityEngine
 		public Vector2 velocity;
 		public float gravityScale = 1f;
 		public float mass = 1f;
+		public float drag;
 		public bool isKinematic;
 		public void AddForceAtPosition(Vector2 force, Vector2 position, ForceMode2D mode)
 		{
@@ -137,6 +138,7 @@ namespace UnityEngine
 				Rigidbody2D r = go.GetComponent<Rigidbody2D>();
 				if (r == null || r.isKinematic || !go.activeInHierarchy) continue;
 				r.velocity += new Vector2(0f, -9.81f) * r.gravityScale * dt;
+				r.velocity *= 1f / (1f + r.drag * dt);
 				go.transform.position = go.transform.position + (Vector3)(r.velocity * dt);
 			}
 		}
