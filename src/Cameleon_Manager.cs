@@ -270,6 +270,7 @@ public class Cameleon_Manager : MonoBehaviour
 		bonusSuperVitesseStartTime += _pauseDuration;
 		bonusCraneDurStartTime += _pauseDuration;
 		bonusEclosionStartTime += _pauseDuration;
+		stunEndTime += _pauseDuration;
 	} 
 
 	public void HitByBomb ()
@@ -299,8 +300,8 @@ public class Cameleon_Manager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Not evaluated while paused, but the end time is not shifted on resume, so a stun can end as
-	/// soon as play resumes.
+	/// Not evaluated while paused; Resume shifts the end time by the pause, so a stun keeps its
+	/// length of play.
 	/// </summary>
 	void UpdateStun ()
 	{
@@ -403,7 +404,7 @@ public class Cameleon_Manager : MonoBehaviour
 	{
 		bonusSuperLangueActive = false;
 		_langue.DisableSuperLangue();
-		// The enhanced tongue stays on while hatching is active.
+		// The enhanced tongue stays on while hatching is active; StopBonusEclosion turns it off.
 		if (!bonusEclosionActive) // La superlangue potentiellement donné par eclosion ne retourne pas à la normal ici
 			_langue.DisableSuperLangueBonus();
 	}
@@ -470,10 +471,10 @@ public class Cameleon_Manager : MonoBehaviour
 
 		if (bonusManager.IsBonusUpgraded(BonusData.BonusType.CraneDur))
 		{
-			// The upgrade doubles both max speed and acceleration; StopBonusCraneDur restores the
-			// base values.
+			// The upgrade doubles both max speed and acceleration, and the duration;
+			// StopBonusCraneDur restores the base values.
 			Move.SetSpeedMultiplicator(2.0f);
-			bonusSuperVitesseDuration *= 2;
+			bonusCraneDurDuration *= 2;
 		}
 
 		_ui.ShowBonus(BonusData.BonusType.CraneDur);
@@ -526,6 +527,8 @@ public class Cameleon_Manager : MonoBehaviour
 	{
 		bonusEclosionActive = false;
 		Generator_Eclosion.Instance.StopGenerate();
+		if (!bonusSuperLangueActive)
+			_langue.DisableSuperLangueBonus();
 	}
 	void UpdateBonusEclosion ()
 	{

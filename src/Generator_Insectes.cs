@@ -154,9 +154,9 @@ public class Generator_Insectes : MonoBehaviour
 	
 	public void SetUsedBonus(List<BonusRules> _usedBonus)
 	{
-		// The list is kept by reference, so the weight increases below also change the caller's
-		// rules.
-		bonusList = _usedBonus;
+		// The rules are copied, so the weight increases below stay in this generator and leave the
+		// level's rules as they are.
+		bonusList = _usedBonus.ConvertAll(rule => new BonusRules(rule.bonusType, rule.pourcent));
 
 
 		// Verify if evolution LevelUp
@@ -167,7 +167,7 @@ public class Generator_Insectes : MonoBehaviour
 			{
 				evolution = true;
 				// Upgraded bonuses get 15 extra weight and raise the overall bonus chance by 2
-				// once; calling this again adds them again.
+				// once.
 				rule.pourcent += 15;
 			}
 		}

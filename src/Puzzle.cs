@@ -132,7 +132,11 @@ public class Puzzle : BaseMode
 	protected override void EndTime ()
 	{
 		EndGame ();
-		Defeat ();
+		// A board cleared within the 2 seconds before its check wins.
+		if (allInsects.Count == 0)
+			Victory ();
+		else
+			Defeat ();
 	}
 
 	public override void Victory ()

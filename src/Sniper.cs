@@ -83,9 +83,7 @@ public class Sniper : BaseMode
 		} else {
 			nombreActions = 0;
 		}
-		// The display gets _nbr unclamped, so it can show a negative number while nombreActions
-		// stays at 0.
-		_ui.numberElement.SetNbr (_nbr);
+		_ui.numberElement.SetNbr (nombreActions);
 	}
 
 	private void LangueRentre (Cameleon_Langue _insect)

@@ -52,6 +52,44 @@ public class LevelHazardTests
 	}
 
 	[Fact]
+	public void BonusTimersKeepTheirOwnLengthsThroughHatchingAndPauseAndBoostersLeaveTheLevelsWeights()
+	{
+		Game g = Game.At(22, () =>
+		{
+			foreach (string b in new[] { "SuperLangue", "CraneDur" })
+			{
+				PlayerPrefs.SetString("Bonus_Unlocked_" + b, "True");
+				PlayerPrefs.SetInt("Bonus_Quantity_" + b, 1);
+			}
+		});
+		Assert.Equal(15, g.Data.GetLevelById(22).UpgradableBonus.First(r => r.bonusType == BonusData.BonusType.CraneDur).pourcent);
+		Cameleon_Manager cameleon = Cameleon_Manager.Instance;
+
+		// A stun paused half-way still holds the tongue after the resume.
+		g.Do("wait 4");
+		cameleon.HitByBomb();
+		g.Do("press UI_Ingame Pause", "wait 2", "press Pause PressResume", "tap 360 1000", "wait 0.1");
+		Assert.Equal("Langue01 at 360 290", g.Screen.Split('\n').First(l => l.Contains("Langue01")).Trim());
+
+		// The upgraded super tongue ends with the hatching it outlasted.
+		cameleon.ActiveBonusEclosion(3f);
+		cameleon.ActiveBonusSuperLangue(1f);
+		g.Do("wait 2");
+		Assert.True(cameleon.Langue.langues[0].SuperLangueBonus);
+		g.Do("wait 2");
+		Assert.False(cameleon.Langue.langues[0].SuperLangueBonus);
+
+		// The upgraded hard head doubles its own time, not a running super speed's.
+		cameleon.ActiveBonusSuperVitesse(4f, 2f);
+		cameleon.ActiveBonusCraneDur(3f);
+		g.Do("wait 5");
+		Assert.Equal(1f, GlobalSpeedManager.GlobalSpeed);
+		Assert.Contains("logo_bonus_CraneDur", g.Screen);
+		g.Do("wait 2");
+		Assert.False(cameleon.IsBonusActive());
+	}
+
+	[Fact]
 	public void J29_StonesStopTheTongueTheLeafIsPushedAndAShieldTakesThreeHitsBeforeItsInsectCanBeEaten()
 	{
 		Game g = Game.At(17);
@@ -61,6 +99,21 @@ public class LevelHazardTests
 		g.Do("wait 0.5");
 		Assert.Equal(1, obstacles);
 		Assert.Contains("MoveGroupOfPierre Collision", g.Log.ToString());
+
+		// The leaf is pushed by the tongue and comes to rest above.
+		GameObject feuille = GameObject.Find("Feuille");
+		Vector3 before = feuille.transform.position;
+		g.Tap(GameObject.Find("Branche_Rouge"));
+		g.Do("wait 1");
+		Until(g, () => g.Insects.Any(i => Math.Abs(i.transform.position.x - before.x) < 1.5f) ? null : feuille, 10);
+		g.Tap(feuille);
+		g.Do("wait 2");
+		Vector3 after = feuille.transform.position;
+		Assert.InRange(after.y - before.y, 0.5f, 2f);
+		g.Do("wait 1");
+		Assert.Equal(after.y, feuille.transform.position.y, 2);
+		g.Tap(GameObject.Find("Branche_Bleu"));
+		g.Do("wait 1");
 
 		Insecte_Base bourdon = Until(g, () => g.Insects.FirstOrDefault(x => x.Shield != null && Game.Visible(x.gameObject)), 10);
 		Assert.NotNull(bourdon);
@@ -76,18 +129,6 @@ public class LevelHazardTests
 		g.EatUntil(1, 10);
 		Assert.True(bourdon == null);
 		Assert.True(ScoreManager.GetScore() > 0);
-
-		// The leaf is pushed by the tongue and comes to rest above.
-		GameObject feuille = GameObject.Find("Feuille");
-		Vector3 before = feuille.transform.position;
-		g.Tap(GameObject.Find("Branche_Rouge"));
-		g.Do("wait 1");
-		g.Tap(feuille);
-		g.Do("wait 2");
-		Vector3 after = feuille.transform.position;
-		Assert.InRange(after.y - before.y, 0.5f, 2f);
-		g.Do("wait 1");
-		Assert.Equal(after.y, feuille.transform.position.y, 2);
 	}
 
 	[Fact]

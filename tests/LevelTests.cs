@@ -203,8 +203,11 @@ public class LevelTests
 		string shots = Number();
 		g.Do("tap 700 1200", "wait 1");
 		Assert.Equal(int.Parse(shots) - 1, int.Parse(Number()));
-		for (int i = 1; i < int.Parse(shots); i++) g.Do("tap 700 1200", "wait 0.6");
-		g.Do("wait 2");
+		for (int i = 2; i < int.Parse(shots); i++) g.Do("tap 700 1200", "wait 0.6");
+
+		// Three tongues fired on the last shot still end the count at 0.
+		Cameleon_Manager.Instance.ActiveBonusMultiplesLangues(10f, 3);
+		g.Do("tap 700 1200", "tap 600 1200", "tap 500 1200", "wait 2");
 		Assert.Equal("0", Number());
 		Assert.Contains("Reach 100 points", g.Screen);
 	}
@@ -212,8 +215,11 @@ public class LevelTests
 	[Fact]
 	public void J24_PuzzleWinsWhenEveryInsectIsEatenAndStopsWhenNoneLeftCanBe()
 	{
+		// The last insect, eaten in the last seconds, still wins.
 		Game g = Game.At(10);
-		g.Do("wait 4", "tap 600 180", "wait 2", "tap 540 840", "wait 1", "tap 330 1020", "wait 1", "tap 120 180", "wait 2.5", "tap 180 840", "wait 8");
+		g.Do("wait 4", "tap 600 180", "wait 2", "tap 540 840", "wait 1", "tap 330 1020", "wait 1", "tap 120 180", "wait 2.5");
+		while (g.Clock > 1) g.Do("wait 0.25");
+		g.Do("tap 180 840", "wait 8");
 		Assert.Contains("BtnNext", g.Screen);
 
 		g = Game.At(10);
