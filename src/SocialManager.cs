@@ -15,6 +15,9 @@ public static class SocialManager
 	/// </summary>
 	private static bool logged = false;
 
+	// The game's one leaderboard: scores go to it and ShowLeaderboard opens it.
+	private const string LeaderboardId = "CgkIjrCD0-8OEAIQAQ";
+
 	public static bool Logged
 	{
 		get { return logged; }
@@ -59,9 +62,9 @@ public static class SocialManager
 	/// </summary>
 	public static void SendBestScore(int _bestScore)
 	{
-		// Reports to the leaderboard that ShowLeaderboard opens, with the result only logged.
+		// The result is only logged.
 		if(logged)
-			PlayGamesPlatform.Instance.ReportScore(_bestScore, "CgkIjrCD0-8OEAIQAQ", SendScoreSuccess);
+			PlayGamesPlatform.Instance.ReportScore(_bestScore, LeaderboardId, SendScoreSuccess);
 	}
 
 	private static void SendScoreSuccess(bool _sucess)
@@ -73,7 +76,7 @@ public static class SocialManager
 	{
 		// Opens one fixed leaderboard by its identifier rather than the list of all boards.
 		if(logged)
-			PlayGamesPlatform.Instance.ShowLeaderboardUI("CgkIjrCD0-8OEAIQAQ");
+			PlayGamesPlatform.Instance.ShowLeaderboardUI(LeaderboardId);
 	}
 
 	public static void ShowAchievments()

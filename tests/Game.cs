@@ -81,7 +81,13 @@ public class Game
 	}
 
 	/// <summary>The level's clock as it shows.</summary>
-	public int Clock { get { return int.Parse(GameObject.Find("TxtTime").GetComponent<UnityEngine.UI.Text>().text); } }
+	public int Clock { get { return int.Parse(Shown("TxtTime")); } }
+
+	/// <summary>The text the object of that name shows.</summary>
+	public static string Shown(string text)
+	{
+		return GameObject.Find(text).GetComponent<UnityEngine.UI.Text>().text;
+	}
 
 	/// <summary>From the home screen: the map, the level's panel, its Play (Play alone while level 1 has no score).</summary>
 	public void Play(int level)

@@ -65,7 +65,7 @@ public class LevelTests
 		g.Do("press UI_Ingame SkipTuto", "wait 4");
 		g.EatUntil(60, 40);
 		Assert.True(g.WaitFor("BtnShare", 60));
-		Assert.Equal(Shown("TxtScore"), Shown("TxtMeilleurScore"));
+		Assert.Equal(Game.Shown("TxtScore"), Game.Shown("TxtMeilleurScore"));
 		g.Do("press Victory PressShare", "wait 0.2");
 		Assert.Contains("[Facebook] feed post", g.Log.ToString());
 		g.Do("press Victory PressNext", "wait 0.5");
@@ -82,13 +82,8 @@ public class LevelTests
 		g.Do("press UI_Ingame SkipTuto", "wait 4");
 		g.EatUntil(60, 40);
 		Assert.True(g.WaitFor("TxtMeilleurScore", 60));
-		Assert.Contains("500", Shown("TxtMeilleurScore"));
-		Assert.DoesNotContain("500", Shown("TxtScore"));
-	}
-
-	static string Shown(string text)
-	{
-		return GameObject.Find(text).GetComponent<UnityEngine.UI.Text>().text;
+		Assert.Contains("500", Game.Shown("TxtMeilleurScore"));
+		Assert.DoesNotContain("500", Game.Shown("TxtScore"));
 	}
 
 	[Fact]
@@ -100,7 +95,7 @@ public class LevelTests
 		g.Do("press Defeat PressContinue", "wait 0.5");
 		Assert.Equal(11, g.Player.CurrentGold);
 		Assert.DoesNotContain("BtnContinue", g.Screen);
-		Assert.Equal("2", GameObject.Find("TxtNombre").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal("2", Number());
 		g.Do("wait 60", "press Defeat PressLeave", "wait 0.5");
 		Assert.Equal("01_MainMenu", Application.loadedLevelName);
 		Assert.Equal(4, g.Player.CurrentLifes);
@@ -148,7 +143,7 @@ public class LevelTests
 		Assert.Equal(5, g.Player.CurrentLifes);
 	}
 
-	static string Number() { return GameObject.Find("TxtNombre").GetComponent<UnityEngine.UI.Text>().text; }
+	static string Number() { return Game.Shown("TxtNombre"); }
 
 	[Fact]
 	public void J20_EvasionLosesWhenEveryLifeEscapesAndWinsWithTheLivesLeftAsBonus()
