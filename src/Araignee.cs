@@ -305,11 +305,14 @@ public class Araignee : MonoBehaviour {
 	public void ResetAraignee(){
 
 		// Both coroutines are stopped before the spider is moved back to its start position, so
-		// neither overwrites that position afterwards.
+		// neither overwrites that position afterwards; their flags are cleared, since the stopped
+		// coroutines never reach their own ends.
 		if( coroutineDescendre != null )
 			StopCoroutine( coroutineDescendre );
 		if( coroutineMonter != null )
 			StopCoroutine( coroutineMonter );
+		descenteActive = false;
+		goingUp = false;
 
 		SetAnimatorMonte( false );
 		trans.position = startPosition;

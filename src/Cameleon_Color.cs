@@ -97,7 +97,7 @@ public class Cameleon_Color : MonoBehaviour {
 			tColor = new Color32(131, 181, 55, 255);
 			break;
 		case CameleonColors.Violet:
-			tColor = new Color32(152, 79, 40, 255);
+			tColor = new Color32(152, 79, 200, 255);
 			break;
 		case CameleonColors.Jaune:
 			tColor = new Color32(231, 147, 19, 255);

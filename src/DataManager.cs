@@ -311,15 +311,15 @@ public class DataManager : MonoBehaviour
 		user["pictureURL"] = playerData.PictureURL;
 		user["currentLifes"] = playerData.CurrentLifes;
 		user["currentGold"] = playerData.CurrentGold;
-		user["lastLifeObtainedDate"] = playerData.LastLifeObtainedDate.ToString();
+		user["lastLifeObtainedDate"] = playerData.LastLifeObtainedDate.ToString("o");
 		user["saveId"] = playerData.SaveId;
 		user["helpingFriends"] = new List<object>(playerData.HelpingFriends);
 		user["purchasesNbr"] = playerData.PurchasesNbr;
 		user["adsVideoSeenNbr"] = playerData.AdsVideoSeenNbr;
 		user["adsPictureSeenNbr"] = playerData.AdsPictureSeenNbr;
-		user["lastAdObtainedDate"] = playerData.LastAdObtainedDate.ToString();
-		user["lastGiftObtainedDate"] = playerData.LastGiftObtainedDate.ToString();
-		user["lastPromoShownDate"] = playerData.LastPromoShownDate.ToString();
+		user["lastAdObtainedDate"] = playerData.LastAdObtainedDate.ToString("o");
+		user["lastGiftObtainedDate"] = playerData.LastGiftObtainedDate.ToString("o");
+		user["lastPromoShownDate"] = playerData.LastPromoShownDate.ToString("o");
 		user["currentPromoId"] = playerData.CurrentPromoId;
 
 		Dictionary<string, object> scores = new Dictionary<string, object>();

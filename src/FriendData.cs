@@ -39,7 +39,8 @@ public class FriendData{
 				return level > 1 ? level : 1;
 			}
 		}
-		return 1;
+		// Every level scored: the last one, as the scores hold every level in order.
+		return Mathf.Max(scores.Count, 1);
 	}
 	
 	public int GetLevelScore(int _levelId){

@@ -90,6 +90,11 @@ public class Generator_Eclosion : MonoBehaviour
 		List<InsectRules> instantiableList = new List<InsectRules>();
 		foreach (InsectRules insectRule in insectesList)
 		{
+			// A unique rule is left out while any insect of its type is alive.
+			if (insectRule.unique && _generator.GetNbrInsectesParTypeActuel(insectRule.insecte.type) > 0)
+			{
+				continue;
+			}
 			instantiableList.Add(insectRule);
 		}
 
@@ -100,14 +105,14 @@ public class Generator_Eclosion : MonoBehaviour
 			totalPourcent += insectRule.pourcent;
 		}
 		
-		// Weighted pick; e.g. weights 30 and 70 give values 0..99 and 0..30 selects the first, so
-		// it gets 31 of 100 draws. With no rules or a zero total nothing is spawned.
+		// Weighted pick; e.g. weights 30 and 70 give values 0..99 and 0..29 selects the first, so
+		// it gets 30 of 100 draws. With no rules or a zero total nothing is spawned.
 		int randomValue = Random.Range(0, totalPourcent);
 		int currentPourcent = 0;
 		foreach (InsectRules insectRule in instantiableList)
 		{
 			currentPourcent += insectRule.pourcent;
-			if (randomValue <= currentPourcent)
+			if (randomValue < currentPourcent)
 			{
 				_generator.GenerateInsecte(insectRule, false);
 				return;

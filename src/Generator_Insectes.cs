@@ -234,7 +234,7 @@ public class Generator_Insectes : MonoBehaviour
 		foreach (InsectRules insectRule in instantiableList)
 		{
 			currentPourcent += insectRule.pourcent;
-			if (randomValue <= currentPourcent)
+			if (randomValue < currentPourcent)
 			{
                 GenerateInsecte(insectRule, true);
 				return;
@@ -292,7 +292,7 @@ public class Generator_Insectes : MonoBehaviour
 
 
 		
-		// Destroyed insects are pruned before the new one is added so Pause and Resume skip them.
+		// Destroyed insects are pruned before the new one is added, as Pause and Resume do.
 		CleanCurrentInsectsList();
 		currentInsectsList.Add(insect);
 		
@@ -368,7 +368,7 @@ public class Generator_Insectes : MonoBehaviour
 		foreach (BonusRules bonusRule in bonusList)
 		{
 			currentPourcent += bonusRule.pourcent;
-			if (randomValue <= currentPourcent)
+			if (randomValue < currentPourcent)
 			{
 				return bonusRule.bonusType;
 			}
@@ -434,6 +434,7 @@ public class Generator_Insectes : MonoBehaviour
 		gamePause = true;
 		
 		// Update insects
+		CleanCurrentInsectsList();
 		foreach (Insecte_Base insect in currentInsectsList)
 		{
 			insect.Pause();
@@ -451,8 +452,10 @@ public class Generator_Insectes : MonoBehaviour
 		
 		// Timer managers
 		nextGenerationTime += _pauseDuration;
+		nextBonusGenerationTime += _pauseDuration;
 		
 		// Update insects
+		CleanCurrentInsectsList();
 		foreach (Insecte_Base insect in currentInsectsList)
 		{
 			insect.Resume(_pauseDuration);

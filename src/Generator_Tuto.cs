@@ -74,7 +74,7 @@ public class Generator_Tuto : MonoBehaviour
 		foreach (InsectRules insectRule in instantiableList)
 		{
 			currentPourcent += insectRule.pourcent;
-			if (randomValue <= currentPourcent)
+			if (randomValue < currentPourcent)
 			{
 				_generator.GenerateInsecte(insectRule, false);
 				return;

@@ -50,9 +50,13 @@ public class Insect_Freeze : MonoBehaviour {
 		currentIceGO.StartDestruction();
 	}
 
+	/// <summary>
+	/// An insect frozen again while the old ice was breaking stays still.
+	/// </summary>
 	public void EndGlaceExplosion()
 	{
-		baseInsect.Move.ResetSpeed();
+		if (!frozen)
+			baseInsect.Move.ResetSpeed();
 	}
 
 	void Update()

@@ -105,6 +105,6 @@ public class Invasion : BaseMode
 	public void SetLifesNumber (int _lifes)
 	{
 		lifes = Mathf.Clamp (_lifes, 0, 100);
-		_ui.numberElement.SetNbr (_lifes);
+		_ui.numberElement.SetNbr (lifes);
 	}
 }

@@ -56,12 +56,12 @@ public static class Options
 
     private static void Init()
     {
+        // Set first, so that a listener that reads Sound or Music while Init runs does not call
+        // Init again.
+        initialized = true;
         // Goes through the setters, so saved values are written back and the change events fire
         // during the first read; a missing key means on.
         Sound = bool.Parse(PlayerPrefs.GetString("Sound", "True"));
         Music = bool.Parse(PlayerPrefs.GetString("Music", "True"));
-        // Set only after both reads; while Init runs, a listener that reads Sound or Music again
-        // calls Init again.
-        initialized = true;
     }
 }

@@ -82,8 +82,7 @@ public class PlayerData{
     public void LoadLocalData()
     {
         Debug.Log("LoadLocalData");
-        // The dates are stored as DateTime text in the local culture, so reading them with a
-        // different culture can fail to parse.
+        // The dates are stored in the round-trip format, which parses in any culture.
         lastLifeObtainedDate = DateTime.Parse(PlayerPrefs.GetString("LastLifeUpdateTime", DateTime.Now.ToString()));
         // The saved count is clamped to 0..maxLifes, and OnCurrentLifesUpdate fires.
         SetCurrentLifes(PlayerPrefs.GetInt("Player_Lifes", maxLifes));
@@ -263,7 +262,7 @@ public class PlayerData{
     public void SaveData()
     {
         PlayerPrefs.SetInt("Player_Lifes", currentLifes);
-        PlayerPrefs.SetString("LastLifeUpdateTime", lastLifeObtainedDate.ToString());
+        PlayerPrefs.SetString("LastLifeUpdateTime", lastLifeObtainedDate.ToString("o"));
         PlayerPrefs.SetInt("Player_Gold", currentGold);
         PlayerPrefs.SetString("Player_Name", name);
         PlayerPrefs.SetString("Player_Gender", gender);
@@ -283,12 +282,12 @@ public class PlayerData{
             PlayerPrefs.DeleteKey("HelpingFriend_" + i);
         }
         PlayerPrefs.SetInt("PurchasesNbr", purchasesNbr);
-        PlayerPrefs.SetString("LastAdObtainedDate", lastAdObtainedDate.ToString());
+        PlayerPrefs.SetString("LastAdObtainedDate", lastAdObtainedDate.ToString("o"));
         PlayerPrefs.SetInt("AdsVideoSeenNbr", adsVideoSeenNbr);
         PlayerPrefs.SetInt("AdsPictureSeenNbr", adsPictureSeenNbr);
-        PlayerPrefs.SetString("LastGiftObtainedDate", lastGiftObtainedDate.ToString());
+        PlayerPrefs.SetString("LastGiftObtainedDate", lastGiftObtainedDate.ToString("o"));
         PlayerPrefs.SetFloat("currentPromoId", currentPromoId);
-        PlayerPrefs.SetString("LastPromoShownDate", lastPromoShownDate.ToString());
+        PlayerPrefs.SetString("LastPromoShownDate", lastPromoShownDate.ToString("o"));
         foreach (var item in eatInsects.Keys)
         {
             PlayerPrefs.SetFloat(item.ToString(), eatInsects[item]);

@@ -118,10 +118,10 @@ public class TraductionManager : MonoBehaviour
 
 		// Each string element needs a name attribute; a missing one throws here.
 		XmlNodeList lstStringsNode = doc.GetElementsByTagName("string");
+		// The table is cleared, so loading a second language replaces the first one's texts.
+		hashTrad.Clear();
 		foreach(XmlNode stringNode in lstStringsNode)
 		{
-			// The table is never cleared, so loading a second language keeps old keys and logs
-			// clashes instead of overwriting.
 			AddToHash(stringNode.Attributes["name"].Value, stringNode.InnerText);
 		}
 	}

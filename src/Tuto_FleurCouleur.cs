@@ -155,7 +155,11 @@ public class Tuto_FleurCouleur : MonoBehaviour {
 
 	#endregion
 
-
+	void OnDestroy()
+	{
+		// A level left before its flower explodes takes this tutorial off the static event.
+		FleurCouleur.OnColorFlowerExplosion -= FinShowFleurCouleurMessage;
+	}
 
 
 

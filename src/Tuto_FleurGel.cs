@@ -150,7 +150,11 @@ public class Tuto_FleurGel : MonoBehaviour {
 
 	#endregion
 
-
+	void OnDestroy()
+	{
+		// A level left before its flower explodes takes this tutorial off the static event.
+		FleurGlace.OnFreezeFlowerExplosion -= FinShowFleurGelMessage;
+	}
 
 
 

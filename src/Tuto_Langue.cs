@@ -45,7 +45,7 @@ public class Tuto_Langue : MonoBehaviour {
 			GameAnalyticsManager.NewEvent ("Tuto:" + currentLevel.LevelId + ":Start");
 
 			// 3. On demarre l'intro
-			Invoke ("ShowMangerMessage", 1f);
+			Invoke ("ShowIntroMessage", 1f);
 
 			_ui.OnSkipTuto += SkipTuto;
 		}

@@ -42,6 +42,7 @@ public class UI_GridInsects : MonoBehaviour {
 
 	public void RemoveInsectElement(Insecte_Base.TypeInsect _type){
 		if(gridInsectsElementsDictionary.ContainsKey(_type)){
+			Destroy(gridInsectsElementsDictionary[_type].gameObject);
 			gridInsectsElementsDictionary.Remove(_type);
 		}else{
 			Debug.LogError("Pas d'élément " + _type);

@@ -244,7 +244,6 @@ public class UI_MainMenu : MonoBehaviour {
     /// </summary>
     public void LogInGameCenter()
     {
-        SocialManager.OnAuthSuccess += OnGameCenterLogInShowAchievment;
         PlayerPrefs.SetString("GameCenterAutoLog", "true");
         if (SocialManager.Logged)
         {
@@ -252,6 +251,7 @@ public class UI_MainMenu : MonoBehaviour {
         }
         else
         {
+            SocialManager.OnAuthSuccess += OnGameCenterLogInShowAchievment;
             SocialManager.Authenticate();
         }
     }

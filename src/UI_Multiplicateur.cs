@@ -31,6 +31,10 @@ public class UI_Multiplicateur : MonoBehaviour {
 		ScoreManager.OnReset += OnMissInsect;
 	}
 
+	void OnDestroy () {
+		ScoreManager.OnReset -= OnMissInsect;
+	}
+
 	private void OnEatInsect(Insecte_Base _insect){
 		consecutivesEatInsects ++;
 

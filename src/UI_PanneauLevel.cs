@@ -234,7 +234,7 @@ public class UI_PanneauLevel : MonoBehaviour
                 }
             }
             
-        	PlayerPrefs.SetString("LevelStarted", System.DateTime.Now.ToString());
+        	PlayerPrefs.SetString("LevelStarted", System.DateTime.Now.ToString("o"));
             // Saved with the lives as they are now, refills included: a level left unfinished costs its life from them.
             DataManager.GetInstance().SaveData();
 

@@ -18,7 +18,6 @@ public class UI_PanneauMessages : MonoBehaviour {
 	public UI_MessageElement prefabMessage;
 	public Transform messagesParents;
 
-	private AppRequestData waitingToDestroyData;
 	private List<UI_MessageElement> currentElements = new List<UI_MessageElement>();
 
 	void Awake()
@@ -92,10 +91,9 @@ public class UI_PanneauMessages : MonoBehaviour {
 		else
 		{
 			Debug.Log("Use : " + _appRequest.id);
-			// Only one pending request is remembered; DestroyCompleted reads this field, so a
-			// second use before the callback returns replaces it.
-			waitingToDestroyData = _appRequest;
-			FBParseConnector.GetInstance().FBDestroyAppRequest(_appRequest.id, DestroyCompleted);
+			// Each callback keeps its own request, so a second use before the first answer is
+			// applied on its own.
+			FBParseConnector.GetInstance().FBDestroyAppRequest(_appRequest.id, _success => DestroyCompleted(_appRequest, _success));
 		}
 	}
 
@@ -103,77 +101,76 @@ public class UI_PanneauMessages : MonoBehaviour {
 	/// Runs after the request is removed on Facebook; the _success flag is not checked, so the
 	/// action is applied either way.
 	/// </summary>
-	void DestroyCompleted(bool _success)
+	void DestroyCompleted(AppRequestData _appRequest, bool _success)
 	{
-		Debug.Log("App request destroyed with success : " + waitingToDestroyData.id);
+		Debug.Log("App request destroyed with success : " + _appRequest.id);
 
 		#region Messages AppRequests
 		//Cherche le type de request et fait l'action necessaire
-		UI_MessageElement ui = GetUIMessageElementByAppRequestId(waitingToDestroyData.id);
-		// The element is looked up again by id, so the panel must still be open with that element
-		// listed when the callback arrives.
-		if (ui.AppRequest.requestType == "GiveLife")
+		// The element is looked up by id while the panel is open; once closed, it has none.
+		UI_MessageElement ui = open ? GetUIMessageElementByAppRequestId(_appRequest.id) : null;
+		if (_appRequest.requestType == "GiveLife")
 		{
 			Debug.Log("GiveLife");
 			dataManager.PlayerData.IncrementLifes();
 			dataManager.SaveData();
 
 			//On soustrait 1 au actuel dans la quantity
-			int quantityVie = int.Parse(ui.AppRequest.appRequestParse["quantity"].ToString()) - 1;
+			int quantityVie = int.Parse(_appRequest.appRequestParse["quantity"].ToString()) - 1;
 
 			//Si la quantity == 0 on delete sinon on update la quantity
 			if (quantityVie <= 0)
 			{
 				// Quantity counts lives left in one request: 3 becomes 2 and is saved, 1 becomes 0
 				// and the Parse record is deleted.
-				ui.AppRequest.appRequestParse.DeleteAsync();
+				_appRequest.appRequestParse.DeleteAsync();
 			}
 			else
 			{
-				ui.AppRequest.appRequestParse["quantity"] = quantityVie;
-				ui.AppRequest.appRequestParse.SaveAsync();
+				_appRequest.appRequestParse["quantity"] = quantityVie;
+				_appRequest.appRequestParse.SaveAsync();
 			}
 		}
-		else if (ui.AppRequest.requestType == "AskForLife")
+		else if (_appRequest.requestType == "AskForLife")
 		{
 			Debug.Log("AskForLife");
 			// Answering a life request sends a life back and uses one unit of its quantity, the
 			// same way GiveLife does.
-			FBParseConnector.GetInstance().FBGiveLife(ui.AppRequest.fromId, TraductionManager.GetTrad("facebook_giveLife"), null);
+			FBParseConnector.GetInstance().FBGiveLife(_appRequest.fromId, TraductionManager.GetTrad("facebook_giveLife"), null);
 
 			//ON FAIT COMME SI C'ETAIT UTILISE
 			#region copyPastedFromGiveLife
 			//On soustrait 1 au actuel dans la quantity
-			int quantityVie = int.Parse(ui.AppRequest.appRequestParse["quantity"].ToString()) - 1;
+			int quantityVie = int.Parse(_appRequest.appRequestParse["quantity"].ToString()) - 1;
 
 			//Si la quantity == 0 on delete sinon on update la quantity
 			if (quantityVie <= 0)
 			{
-				ui.AppRequest.appRequestParse.DeleteAsync();
+				_appRequest.appRequestParse.DeleteAsync();
 			}
 			else
 			{
-				ui.AppRequest.appRequestParse["quantity"] = quantityVie;
-				ui.AppRequest.appRequestParse.SaveAsync();
+				_appRequest.appRequestParse["quantity"] = quantityVie;
+				_appRequest.appRequestParse.SaveAsync();
 			}
 			#endregion
 		}
-		else if (ui.AppRequest.requestType.Contains("AskForWood_"))
+		else if (_appRequest.requestType.Contains("AskForWood_"))
 		{
 			// The level id is the last four characters of the type, so "AskForWood_0012" gives
 			// level 12; the type must end with exactly four digits.
-			string levelId = ui.AppRequest.requestType.Substring(ui.AppRequest.requestType.Length - 4, 4);
+			string levelId = _appRequest.requestType.Substring(_appRequest.requestType.Length - 4, 4);
 			Debug.Log("Friend ask for help for level " + levelId);
 
 			int realLevel = int.Parse(levelId);
 
-			FBParseConnector.GetInstance().FBGiveWood(ui.AppRequest.fromId, realLevel, null);
+			FBParseConnector.GetInstance().FBGiveWood(_appRequest.fromId, realLevel, null);
 
-			ui.AppRequest.appRequestParse.DeleteAsync();
+			_appRequest.appRequestParse.DeleteAsync();
 		}
-		else if (ui.AppRequest.requestType.Contains("GiveWood_"))
+		else if (_appRequest.requestType.Contains("GiveWood_"))
 		{
-			string levelId = ui.AppRequest.requestType.Substring(ui.AppRequest.requestType.Length - 4, 4);
+			string levelId = _appRequest.requestType.Substring(_appRequest.requestType.Length - 4, 4);
 			Debug.Log("Friend help you for level " + levelId);
 
 			int realLevel = int.Parse(levelId);
@@ -183,7 +180,7 @@ public class UI_PanneauMessages : MonoBehaviour {
 			//Si le niveau est verrouillé pour cet ami :
 			if (level.SocialLock && !level.SocialUnlocked)
 			{
-				dataManager.PlayerData.AddHelpingFriend(ui.AppRequest.fromId);
+				dataManager.PlayerData.AddHelpingFriend(_appRequest.fromId);
 
 				// Three helping friends unlock the level; the list is then cleared so the next
 				// locked level starts again from zero.
@@ -205,15 +202,18 @@ public class UI_PanneauMessages : MonoBehaviour {
 				dataManager.SaveData();
 			}
 
-			ui.AppRequest.appRequestParse.DeleteAsync();
+			_appRequest.appRequestParse.DeleteAsync();
 		}
 		#endregion
 
 		// Local data, the tracked list and the GameObject are cleared after the action so the
 		// count and panel drop the used request.
-		dataManager.RemoveAppRequest(ui.AppRequest);
-		currentElements.Remove(ui);
-		Destroy(ui.gameObject);
+		dataManager.RemoveAppRequest(_appRequest);
+		if (ui != null)
+		{
+			currentElements.Remove(ui);
+			Destroy(ui.gameObject);
+		}
 
 		Debug.Log("DestroyCompleted end");
 	}

@@ -51,7 +51,9 @@ public class UI_PanneauSocialLock : MonoBehaviour {
 	public void LoadFriendsPictures()
 	{
 		// Only the first three helpers get a portrait, one callback per slot; later friends are
-		// skipped.
+		// skipped. The slots are emptied first, so a level with fewer helpers shows no earlier ones.
+		foreach (Image portrait in portraits)
+			portrait.sprite = null;
 		for (int i = 0; i < dataManager.PlayerData.HelpingFriends.Count; i++)
 		{
 			FriendData friendData = dataManager.GetFriendById(dataManager.PlayerData.HelpingFriends[i]);

@@ -74,18 +74,18 @@ public class UI_PromoPopup : MonoBehaviour {
     }
 
     /// <summary>
-    /// Shows seconds only when under a minute, and minutes with seconds otherwise. Whole hours are
-    /// not shown: 1h 05m 07s reads "05 : 07".
+    /// Shows seconds only when under a minute, and minutes with seconds otherwise, hours counted in
+    /// the minutes: 1h 05m 07s reads "65 : 07".
     /// </summary>
     void Update () {
         TimeSpan remaining = dataManager.PlayerData.GetRemainingTimeBeforePromoEnd() ;
         if ( remaining.TotalMilliseconds <= 0 ) {
             txtRemainingTime.text = "0";
         } else {
-            if ( remaining.Minutes <= 0 ) {
+            if ( remaining.TotalMinutes < 1 ) {
                 this.txtRemainingTime.text = remaining.Seconds.ToString("00");
             } else {
-                this.txtRemainingTime.text = remaining.Minutes.ToString("00") + " : " + remaining.Seconds.ToString("00");
+                this.txtRemainingTime.text = ((int)remaining.TotalMinutes).ToString("00") + " : " + remaining.Seconds.ToString("00");
             }
         }
     }

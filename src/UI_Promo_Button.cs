@@ -24,9 +24,8 @@ public class UI_Promo_Button : MonoBehaviour
 		else if (state > 0)
 		{
 			TimeSpan remainingTime = dataManager.PlayerData.GetRemainingTimeBeforePromoEnd();
-			// Only the minutes part is checked, so a wait of an hour or more shows minutes and
-			// seconds without hours.
-			if (remainingTime.Minutes <= 0)
+			// Under a minute shows seconds; otherwise whole minutes, hours included, and seconds.
+			if (remainingTime.TotalMinutes < 1)
 			{
 				//Timer en secondes
 				countdown.text = remainingTime.Seconds.ToString("00");
@@ -34,7 +33,7 @@ public class UI_Promo_Button : MonoBehaviour
 			else
 			{
 				//Timer en Minutes
-				countdown.text = remainingTime.Minutes.ToString("00") + " : " + remainingTime.Seconds.ToString("00");
+				countdown.text = ((int)remainingTime.TotalMinutes).ToString("00") + " : " + remainingTime.Seconds.ToString("00");
 			}
 		}
 		else

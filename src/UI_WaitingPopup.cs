@@ -35,11 +35,11 @@ public class UI_WaitingPopup : MonoBehaviour {
 
 	/// <summary>
 	/// Assumes a popup exists, since currentPopup is not checked for null. The static reference is
-	/// not cleared either, so a later GetInstance relies on Unity's null check on the destroyed
-	/// object to build a new one.
+	/// cleared, so a GetInstance in the same frame builds a new popup.
 	/// </summary>
 	public static void Destroy () {
 		currentPopup.gameObject.SetActive(false);
 		Destroy(currentPopup.gameObject);
+		currentPopup = null;
 	}
 }

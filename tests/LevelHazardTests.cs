@@ -187,13 +187,38 @@ public class LevelHazardTests
 		g.Do("wait 1");
 		Assert.True(spider.transform.position.y > low);
 		Assert.True(g.WaitFor("Well done! Keep the spiders away.", 4));
+
+		// Skipped while it comes down, it comes down again once the mode runs.
+		g = Game.At(14);
+		spider = Live<Araignee>();
+		Assert.NotNull(Until(g, () => spider.transform.position.y < top - 0.1f ? spider : null, 5));
+		g.Do("press UI_Ingame SkipTuto", "wait 5");
+		Assert.NotNull(Until(g, () => spider.transform.position.y < top - 1f ? spider : null, 10));
+	}
+
+	[Fact]
+	public void J30_AFlowerTutorialLeftBeforeItsFlowerExplodesHasNoPartInTheNextOne()
+	{
+		foreach (int level in new[] { 9, 11 })
+		{
+			Game g = Game.At(level);
+			g.Do("wait 2", "press UI_Ingame Pause", "press Pause PressQuit", "wait 0.5");
+			g.Do("press Level_" + level.ToString("0000") + " Click", "wait 0.2", "press BtnJouerNiveau Click", "wait 0.2");
+			Abstract_Fleur flower = Until(g, () => { Abstract_Fleur f = Live<Abstract_Fleur>(); return f != null && f.IsReady ? f : null; }, 30);
+			g.Tap(flower.gameObject);
+			g.Do("wait 0.5");
+			string step = "Tuto:" + level + ":FinShowFleur" + (level == 9 ? "Couleur" : "Gel") + "Message";
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(g.Log.ToString(), step));
+		}
 	}
 
 	[Fact]
 	public void J30_TheTongueTutorialGuidesStepByStepThenStartsTheClock()
 	{
 		Game g = Game.At(1);
-		Assert.True(g.WaitFor("TxtTuto: Tap an insect to shoot your tongue at it.", 2));
+		Assert.True(g.WaitFor("TxtTuto: Insects are flying around. Time to eat!", 2));
+		g.Do("tap 360 1000");
+		Assert.True(g.WaitFor("TxtTuto: Tap an insect to shoot your tongue at it.", 3));
 		Assert.Contains("TapHere: Tap here", g.Screen);
 		Assert.DoesNotContain("TxtTime", g.Screen);
 		g.EatUntil(1, 10);

@@ -185,6 +185,10 @@ public class LevelTests
 		g = Game.At(6);
 		g.Do("press UI_Ingame SkipTuto", "wait 4");
 		Assert.Contains("TxtQuantity: 3", g.Screen);
+		// A type eaten in full leaves the list.
+		for (int i = 0; i < 60 && g.Screen.Split('\n').Count(l => l.Contains("TxtQuantity")) == 2 && !g.Screen.Contains("TxtQuantity: 0"); i++)
+			g.EatUntil(ScoreManager.GetScore() + 1, 1);
+		Assert.DoesNotContain("TxtQuantity: 0", g.Screen);
 		g.EatUntil(int.MaxValue, 50);
 		g.Do("wait 5");
 		Assert.Contains("BtnNext", g.Screen);

@@ -124,6 +124,14 @@ public class OnlineTests
 		g.Do("wait 0.2", "press BtnJouer Click", "wait 0.5", "press Bridge_0024 Click", "wait 0.2", "press BtnAcheterBois Click", "wait 0.2");
 		Assert.False(g.Data.IsLevelLocked(g.Data.GetLevelById(24)));
 		Assert.Equal(5, g.Player.CurrentGold);
+
+		// Two helpers' portraits show on the bridge's panel; once it is paid, the next bridge's panel shows none.
+		g = Connected(() => { Game.Returning(Enumerable.Range(1, 23).ToArray()); PlayerPrefs.SetInt("Player_Gold", 15); });
+		g.Do("press BtnJouer Click", "wait 0.5", "press Messages Click", "wait 0.3", "press BtnAccept#4 Click", "wait 0.2", "press BtnAccept#4 Click", "wait 0.2");
+		g.Do("press PanneauMessages Hide", "press Bridge_0012 Click", "wait 0.2");
+		Assert.Contains("Portrait_2: image", g.Screen);
+		g.Do("press BtnAcheterBois Click", "wait 0.2", "press Bridge_0024 Click", "wait 0.2");
+		Assert.DoesNotContain("Portrait_", g.Screen);
 	}
 
 	[Fact]
