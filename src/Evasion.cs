@@ -46,7 +46,7 @@ public class Evasion : BaseMode
 		
 		// The projector follows the chameleon through MatchPosition, so it must be spawned after
 		// _cameleon is set.
-		currentProjector = Instantiate (prefabProjector) as ProjectorEvasion;
+		currentProjector = Instantiate (prefabProjector);
 		currentProjector.GetComponent<MatchPosition> ().matchDest = _cameleon.transform;
 		
 		_generator.OnInsectEvade += InsectEvade;

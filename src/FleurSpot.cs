@@ -22,7 +22,7 @@ public class FleurSpot : MonoBehaviour
 	
 	public void GenerateBallon()
 	{
-		currentBallon = Instantiate((Abstract_Fleur)(ballons[Random.Range(0, ballons.Length)]));
+		currentBallon = Instantiate(ballons[Random.Range(0, ballons.Length)]);
 		currentBallon.growDuration = dureeApparition;
 		currentBallon.transform.position = transform.position;
 	}

@@ -34,7 +34,7 @@ public class Insect_Freeze : MonoBehaviour {
 			frozen = true;
 			freezeStartTime = Time.time;
 			baseInsect.Move.SetSpeed(0f);
-			currentIceGO = Instantiate(icePrefab, transform.position, Quaternion.identity) as Glacon;
+			currentIceGO = Instantiate(icePrefab, transform.position, Quaternion.identity);
 			currentIceGO.transform.localScale = new Vector3(0.3f,0.3f,0.3f);
 			currentIceGO.transform.parent = transform;
 		}

@@ -140,7 +140,7 @@ public class Insecte_Shield : MonoBehaviour
     private void InstantiateFx(GameObject _fx)
     {
         GameObject _newInstance;
-        _newInstance = Instantiate(_fx) as GameObject;
+        _newInstance = Instantiate(_fx);
 
         // Effects attach to the shield's parent and spawn at its position, so they outlive the
         // shield. A parent is required.

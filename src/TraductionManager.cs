@@ -134,7 +134,7 @@ public class TraductionManager : MonoBehaviour
 		}
 		else
 		{
-			hashTrad.Add(_Key.ToString(), _Value);
+			hashTrad.Add(_Key, _Value);
 		}
 	}
 	

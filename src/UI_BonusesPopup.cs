@@ -16,7 +16,7 @@ public class UI_BonusesPopup : MonoBehaviour {
     /// reparenting can change it.
     /// </summary>
     public static UI_BonusesPopup Instantiate (VoidDelegate _cancelCallback ) {
-    	UI_BonusesPopup go = Instantiate(Resources.Load<UI_BonusesPopup>("BonusesPopup")) as UI_BonusesPopup ;
+    	UI_BonusesPopup go = Instantiate(Resources.Load<UI_BonusesPopup>("BonusesPopup"));
 
         go.transform.SetParent(PopupParent.GetPopupParent());
         go.transform.localScale = new Vector3 (1, 1, 1);

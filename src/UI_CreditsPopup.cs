@@ -11,7 +11,7 @@ public class UI_CreditsPopup : MonoBehaviour {
     /// scale, show.
     /// </summary>
     public static UI_CreditsPopup Instantiate (VoidDelegate _cancelCallback ) {
-    	UI_CreditsPopup go = Instantiate(Resources.Load<UI_CreditsPopup>("CreditsPopup")) as UI_CreditsPopup ;
+    	UI_CreditsPopup go = Instantiate(Resources.Load<UI_CreditsPopup>("CreditsPopup"));
 
         go.transform.SetParent(PopupParent.GetPopupParent());
         go.transform.localScale = new Vector3 (1, 1, 1);

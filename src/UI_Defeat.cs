@@ -44,7 +44,7 @@ public class UI_Defeat : MonoBehaviour {
 
 	void InitObjectives(Dictionary<string,bool> _objectives){
 		foreach (string currentChaine in _objectives.Keys) {
-			UI_DefeatObjectif newObjective = (UI_DefeatObjectif) Instantiate(prefabObjectives);
+			UI_DefeatObjectif newObjective = Instantiate(prefabObjectives);
 
 			newObjective.Init(currentChaine,_objectives[currentChaine]);
 			newObjective.transform.SetParent(parentObjectives.transform);

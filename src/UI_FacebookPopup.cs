@@ -11,7 +11,7 @@ public class UI_FacebookPopup : MonoBehaviour {
     /// Connect and cancel each get their own callback; either may be null.
     /// </summary>
     public static UI_FacebookPopup Instantiate ( VoidDelegate _connectCallback, VoidDelegate _cancelCallback ) {
-    	UI_FacebookPopup go = Instantiate(Resources.Load<UI_FacebookPopup>("FacebookPopup")) as UI_FacebookPopup ;
+    	UI_FacebookPopup go = Instantiate(Resources.Load<UI_FacebookPopup>("FacebookPopup"));
 
         go.transform.SetParent(PopupParent.GetPopupParent());
         go.transform.localScale = new Vector3 (1, 1, 1);

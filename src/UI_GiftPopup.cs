@@ -22,7 +22,7 @@ public class UI_GiftPopup : MonoBehaviour {
     }
 
     public static UI_GiftPopup Instantiate ( BonusData _bonus, VoidDelegate _cancelCallback ) {
-    	UI_GiftPopup go = Instantiate(Resources.Load<UI_GiftPopup>("GiftPopup")) as UI_GiftPopup ;
+    	UI_GiftPopup go = Instantiate(Resources.Load<UI_GiftPopup>("GiftPopup"));
 
         go.transform.SetParent(PopupParent.GetPopupParent());
         go.transform.localScale = new Vector3 (1, 1, 1);

@@ -18,7 +18,7 @@ public class UI_GridInsects : MonoBehaviour {
 
 	public void AddInsectElement(Insecte_Base.TypeInsect _type, int _statQuantity){
 		if(!gridInsectsElementsDictionary.ContainsKey(_type)){
-			UI_GridInsectElement element = (UI_GridInsectElement)Instantiate(gridElementPrefab);
+			UI_GridInsectElement element = Instantiate(gridElementPrefab);
 			element.transform.SetParent(transform);
 			// SetParent keeps world scale by default, so local scale is reset to 1.
 			element.transform.localScale = new Vector3(1,1,1);

@@ -17,7 +17,7 @@ public class UI_HelpPopup : MonoBehaviour {
     public delegate void VoidDelegate();
 
     public static UI_HelpPopup Instantiate (VoidDelegate _cancelCallback ) {
-    	UI_HelpPopup go = Instantiate(Resources.Load<UI_HelpPopup>("HelpPopup")) as UI_HelpPopup ;
+    	UI_HelpPopup go = Instantiate(Resources.Load<UI_HelpPopup>("HelpPopup"));
 
         go.transform.SetParent(PopupParent.GetPopupParent());
         go.transform.localScale = new Vector3 (1, 1, 1);

@@ -128,7 +128,7 @@ public class UI_Ingame : MonoBehaviour {
 	/// </summary>
 	public void AddBonusTime (float _time, Vector3 _startPos) {
 		// Instantiate le texte
-		Text time = GameObject.Instantiate(timeBonusPrefab) as Text;
+		Text time = GameObject.Instantiate(timeBonusPrefab);
 		// The float is formatted with its default ToString, so 2.5 shows "+2.5".
 		time.text = "+" + _time;
 

@@ -14,7 +14,7 @@ public class UI_NewBonusPopup : MonoBehaviour {
     /// Sprite, message and button label come from the caller; nothing is looked up from resources.
     /// </summary>
     public static UI_NewBonusPopup Instantiate ( Sprite _image, string _message, string _btnValidText, VoidDelegate _cancelCallback ) {
-    	UI_NewBonusPopup go = Instantiate(Resources.Load<UI_NewBonusPopup>("NewBonusPopup")) as UI_NewBonusPopup ;
+    	UI_NewBonusPopup go = Instantiate(Resources.Load<UI_NewBonusPopup>("NewBonusPopup"));
 
         go.transform.SetParent(PopupParent.GetPopupParent());
         go.transform.localScale = new Vector3 (1, 1, 1);

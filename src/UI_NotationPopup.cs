@@ -16,7 +16,7 @@ public class UI_NotationPopup : MonoBehaviour {
     /// currentLevel is set before Show, because Confirm reads its LevelId.
     /// </summary>
     public static UI_NotationPopup Instantiate (LevelData _currentLevel, VoidDelegate _cancelCallback ) {
-    	UI_NotationPopup go = Instantiate(Resources.Load<UI_NotationPopup>("NotationPopup")) as UI_NotationPopup ;
+    	UI_NotationPopup go = Instantiate(Resources.Load<UI_NotationPopup>("NotationPopup"));
 
         go.transform.SetParent(PopupParent.GetPopupParent());
         go.transform.localScale = new Vector3 (1, 1, 1);

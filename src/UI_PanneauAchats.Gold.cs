@@ -16,7 +16,7 @@ public class UI_PanneauAchatGold : MonoBehaviour
 
     public static UI_PanneauAchatGold Instantiate(VoidDelegate _OnCancel)
     {
-        UI_PanneauAchatGold newPopUp = Instantiate(Resources.Load<UI_PanneauAchatGold>("PopupAchatGold"))as UI_PanneauAchatGold;
+        UI_PanneauAchatGold newPopUp = Instantiate(Resources.Load<UI_PanneauAchatGold>("PopupAchatGold"));
         newPopUp.transform.SetParent(PopupParent.GetPopupParent());
         newPopUp.transform.localScale = new Vector3(1, 1, 1);
 

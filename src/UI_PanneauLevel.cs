@@ -103,7 +103,7 @@ public class UI_PanneauLevel : MonoBehaviour
 
     IEnumerator InitBonuses() {
         foreach (BonusRules bonus in currentLevel.UpgradableBonus){
-            UI_ToggleBonus newToogle = Instantiate(bonusTogglePrefab) as UI_ToggleBonus;
+            UI_ToggleBonus newToogle = Instantiate(bonusTogglePrefab);
             newToogle.transform.SetParent(bonusParent.transform);
             newToogle.transform.localScale = new Vector3(1, 1, 1);
             newToogle.Init(dataManager.GetBonus(bonus.bonusType));
@@ -136,7 +136,7 @@ public class UI_PanneauLevel : MonoBehaviour
 		for(int i = 0; i < allFriends.Count; ++i) {
             int friendScore = allFriends[i].GetLevelScore(currentLevel.LevelId);
 			if(friendScore > 0) {
-                UI_ClassmentElement newClassmentElement = Instantiate(classmentElementPrefab) as UI_ClassmentElement;
+                UI_ClassmentElement newClassmentElement = Instantiate(classmentElementPrefab);
                 newClassmentElement.transform.SetParent(classmentParent.transform);
                 newClassmentElement.transform.localScale = new Vector3(1, 1, 1);
                 newClassmentElement.Init(i+1, allFriends[i].name, friendScore, allFriends[i].pictureUrl);

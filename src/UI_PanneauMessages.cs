@@ -193,8 +193,8 @@ public class UI_PanneauMessages : MonoBehaviour {
 					dataManager.PlayerData.ResetHelpingFriends();
 
 					//Analytics
-					ParseAnalyticsManager.TrackEventAsync("SocialUnlock", new Dictionary<string, string>() { { "levelId", levelId.ToString() }, { "method", "friends" } });
-					UnityAnalyticsManager.GetInstance().CustomEvent("SocialUnlock", new Dictionary<string, object>() { { "levelId", levelId.ToString() }, { "method", "friends" } });
+					ParseAnalyticsManager.TrackEventAsync("SocialUnlock", new Dictionary<string, string>() { { "levelId", levelId }, { "method", "friends" } });
+					UnityAnalyticsManager.GetInstance().CustomEvent("SocialUnlock", new Dictionary<string, object>() { { "levelId", levelId }, { "method", "friends" } });
 					GameAnalyticsManager.NewEvent("Social:SocialUnlock:LevelId:" + realLevel.ToString("000") + ":Friends");
 					GameAnalyticsManager.NewEvent("Social:SocialUnlock:Friends");
 				}

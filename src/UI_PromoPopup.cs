@@ -27,7 +27,7 @@ public class UI_PromoPopup : MonoBehaviour {
     }
 
     public static UI_PromoPopup Instantiate ( int _promoID, VoidDelegate _cancelCallback ) {
-    	UI_PromoPopup go = Instantiate(Resources.Load<UI_PromoPopup>("PromoPopup")) as UI_PromoPopup ;
+    	UI_PromoPopup go = Instantiate(Resources.Load<UI_PromoPopup>("PromoPopup"));
 
         go.transform.SetParent(PopupParent.GetPopupParent());
         go.transform.localScale = new Vector3 (1, 1, 1);

@@ -13,7 +13,7 @@ public class UI_WaitingPopup : MonoBehaviour {
     public static UI_WaitingPopup GetInstance ( string _message ) {
         if ( currentPopup == null ) {
             UI_WaitingPopup waitingPopupPrefab = Resources.Load<UI_WaitingPopup>("WaitingPopup") ;
-            currentPopup = Instantiate(waitingPopupPrefab) as UI_WaitingPopup ;
+            currentPopup = Instantiate(waitingPopupPrefab);
             
             currentPopup.transform.SetParent(PopupParent.GetPopupParent());
             currentPopup.transform.localScale = new Vector3 (1, 1, 1);

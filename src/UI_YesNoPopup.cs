@@ -15,7 +15,7 @@ public class UI_YesNoPopup : MonoBehaviour {
     /// Either callback may be null; the popup closes whichever button is pressed.
     /// </summary>
     public static UI_YesNoPopup Instantiate ( string _message, string _btnValidText, string _btnCancelText, VoidDelegate _validCallback, VoidDelegate _cancelCallback ) {
-    	UI_YesNoPopup go = Instantiate(Resources.Load<UI_YesNoPopup>("YesNoPopup")) as UI_YesNoPopup ;
+    	UI_YesNoPopup go = Instantiate(Resources.Load<UI_YesNoPopup>("YesNoPopup"));
 
         go.transform.SetParent(PopupParent.GetPopupParent());
         go.transform.localScale = new Vector3 (1, 1, 1);
