@@ -254,11 +254,11 @@ public class Araignee : MonoBehaviour {
 	}
 
 
-	void SetAnimatorMonte( bool _bool ){
+	void SetAnimatorMonte( bool _monte ){
 
 		foreach( Animator animator in visualAnimators ){
 			if( animator != null )
-				animator.SetBool( "monte", _bool );
+				animator.SetBool( "monte", _monte );
 		}
 
 	}

@@ -60,7 +60,7 @@ public class BonusesManager : MonoBehaviour {
 
 	void Awake(){
 
-		InitDictionary();
+		InitBonusesUpgradedList();
 
 	}
 
@@ -69,7 +69,7 @@ public class BonusesManager : MonoBehaviour {
 	/// Reads BonusActive_0, BonusActive_1 and so on until the first missing key, so a gap in the
 	/// numbering ends the list early.
 	/// </summary>
-	void InitDictionary(){
+	void InitBonusesUpgradedList(){
 
 		// Récupére les bonus upgradé présent dans le SceneLoader.parameter
 

@@ -14,7 +14,7 @@ public class Cameleon_Langue : MonoBehaviour {
 	public delegate void InsectDelegate( Insecte_Base _insect );
 	public InsectDelegate OnEatInsecte;
 
-	public delegate void LangueDelegate( Cameleon_Langue _insect );
+	public delegate void LangueDelegate( Cameleon_Langue _langue );
 	public LangueDelegate OnRetractEnd;
 
 	public VoidDelegate OnMissInsect;
@@ -251,7 +251,7 @@ public class Cameleon_Langue : MonoBehaviour {
 		Vector2 positionLangue = TwoDTools.Vector3ToVector2( langue.position );
 
 		// The scale y needed to reach the target, e.g. 2.56 units for a 1.28 tongue gives 2.
-		float destPoint = Vector2.Distance( positionLangue, destination ) / tailleInitialeLangue;
+		float destScaleY = Vector2.Distance( positionLangue, destination ) / tailleInitialeLangue;
 		Vector2 dir = destination - positionLangue;
 
 		Vector3 newScale = langue.localScale;
@@ -260,7 +260,7 @@ public class Cameleon_Langue : MonoBehaviour {
 		langue.up = new Vector3( dir.x, dir.y, 0f );
 
 		// The tongue retracts after reaching the tap point even if it caught nothing.
-		if( newScale.y >= destPoint ){
+		if( newScale.y >= destScaleY ){
 			ChangeState( EtatLangue.Rentre );
 		}
 

@@ -15,7 +15,7 @@ public class Cameleon_Langues_Manager : MonoBehaviour {
 	public delegate void InsectDelegate( Insecte_Base _insect );
 	public InsectDelegate OnEatInsecte;
 
-	public delegate void LangueDelegate( Cameleon_Langue _insect );
+	public delegate void LangueDelegate( Cameleon_Langue _langue );
 	public LangueDelegate OnRetractEnd;
 
 	public Cameleon_Langue[] langues;

@@ -128,11 +128,11 @@ public class Cameleon_Manager : MonoBehaviour
             // Taps that land on a UI element are left to the UI and never reach the game world.
             if (!EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
             {
-                Vector3 out_of_screen = _camera.ScreenToViewportPoint(Input.mousePosition);
+                Vector3 viewportPos = _camera.ScreenToViewportPoint(Input.mousePosition);
 
                 // Viewport coordinates are 0..1 inside the camera view; taps outside it are
                 // ignored.
-                if (out_of_screen.x >= 0 && out_of_screen.x <= 1 && out_of_screen.y >= 0 && out_of_screen.y <= 1)
+                if (viewportPos.x >= 0 && viewportPos.x <= 1 && viewportPos.y >= 0 && viewportPos.y <= 1)
                 {
                     Vector3 pos = _camera.ScreenToWorldPoint(Input.mousePosition);
 
@@ -339,16 +339,16 @@ public class Cameleon_Manager : MonoBehaviour
 	#region Multiples langues
 
 	/// <summary>
-	/// _langues sets the maximum number of tongues; stopping always restores it to 1.
+	/// _nbrLangues sets the maximum number of tongues; stopping always restores it to 1.
 	/// </summary>
-	public void ActiveBonusMultiplesLangues (float _duration, int _langues)
+	public void ActiveBonusMultiplesLangues (float _duration, int _nbrLangues)
 	{
 		bonusMultiplesLanguesActive = true;
 		bonusMultiplesLanguesStartTime = Time.time;
 		bonusMultiplesLanguesDuration = _duration;
 
 		// Set number of langues
-		_langue.SetMaxLanguesNbr(_langues);
+		_langue.SetMaxLanguesNbr(_nbrLangues);
 
         if (bonusManager.IsBonusUpgraded(BonusData.BonusType.MultiplesLangues))
         {

@@ -44,8 +44,8 @@ public class FriendData{
 	}
 	
 	public int GetLevelScore(int _levelId){
-		string levelName = _levelId.ToString("0000")+"_Score";
-		if (scores.ContainsKey(levelName)){ return scores[levelName]; }
+		string key = _levelId.ToString("0000")+"_Score";
+		if (scores.ContainsKey(key)){ return scores[key]; }
 		return 0;
 	}
 }

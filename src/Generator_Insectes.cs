@@ -243,9 +243,9 @@ public class Generator_Insectes : MonoBehaviour
 	}
 	
 	
-	public Insecte_Base GenerateInsecte(InsectRules _insectePrefab, bool _canHaveBonus)
+	public Insecte_Base GenerateInsecte(InsectRules _insectRule, bool _canHaveBonus)
 	{
-		Insecte_Base insect =  Instantiate(_insectePrefab.insecte);
+		Insecte_Base insect =  Instantiate(_insectRule.insecte);
 		insect.Init(cameraRect);
 		Vector2 pourcentLimits = insect.GetComponent<Insecte_Movement_Animation>().YClampedPourcent;
 		// YClampedPourcent is given in percent of the camera height; e.g. 20..80 on a rect 10 high
@@ -524,11 +524,11 @@ public class Generator_Insectes : MonoBehaviour
 	}
 	
 	
-	public int GetNbrInsectesParTypeActuel(Insecte_Base.TypeInsect _insectRules)
+	public int GetNbrInsectesParTypeActuel(Insecte_Base.TypeInsect _type)
 	{
-		if (nbrInsectesParTypeActuel.ContainsKey(_insectRules))
+		if (nbrInsectesParTypeActuel.ContainsKey(_type))
 		{
-			return nbrInsectesParTypeActuel[_insectRules];
+			return nbrInsectesParTypeActuel[_type];
 		}
 		else
 		{
@@ -539,9 +539,9 @@ public class Generator_Insectes : MonoBehaviour
 	public int GetNbrTotalInsectesActuels()
 	{
 		int nbr = 0;
-		foreach (Insecte_Base.TypeInsect insect in  nbrInsectesParTypeActuel.Keys)
+		foreach (Insecte_Base.TypeInsect type in  nbrInsectesParTypeActuel.Keys)
 		{
-			nbr += nbrInsectesParTypeActuel[insect];
+			nbr += nbrInsectesParTypeActuel[type];
 		}
 		return nbr;
 	}

@@ -33,8 +33,8 @@ public class ImpulseBloquer : MonoBehaviour {
 			{
 				// Otherwise the last two characters of the collider name are read as a 1-based
 				// tongue index; a non-numeric or shorter name throws.
-				int i = int.Parse(_collider.name.Substring(_collider.name.Length-2,2));
-				lang = Cameleon_Manager.Instance.Langue.langues[i-1];
+				int langueNumber = int.Parse(_collider.name.Substring(_collider.name.Length-2,2));
+				lang = Cameleon_Manager.Instance.Langue.langues[langueNumber-1];
             }
 			if(lang != null)
 				DoImpact(lang);

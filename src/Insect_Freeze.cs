@@ -6,7 +6,7 @@ public class Insect_Freeze : MonoBehaviour {
 	private Insecte_Base baseInsect;
 
 	public Glacon icePrefab;
-	private Glacon currentIceGO;
+	private Glacon currentIce;
 
 	public float frozenDestructionTime = 6f;
 	private float freezeStartTime;
@@ -34,9 +34,9 @@ public class Insect_Freeze : MonoBehaviour {
 			frozen = true;
 			freezeStartTime = Time.time;
 			baseInsect.Move.SetSpeed(0f);
-			currentIceGO = Instantiate(icePrefab, transform.position, Quaternion.identity);
-			currentIceGO.transform.localScale = new Vector3(0.3f,0.3f,0.3f);
-			currentIceGO.transform.parent = transform;
+			currentIce = Instantiate(icePrefab, transform.position, Quaternion.identity);
+			currentIce.transform.localScale = new Vector3(0.3f,0.3f,0.3f);
+			currentIce.transform.parent = transform;
 		}
 	}
 
@@ -47,7 +47,7 @@ public class Insect_Freeze : MonoBehaviour {
 	public void EndFreeze()
 	{
 		frozen = false;
-		currentIceGO.StartDestruction();
+		currentIce.StartDestruction();
 	}
 
 	/// <summary>

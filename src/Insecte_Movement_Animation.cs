@@ -82,14 +82,14 @@ public class Insecte_Movement_Animation : MonoBehaviour {
 		// _base is set only in Init, so an insect never initialised does not move.
 		if (!pause && _base != null)
 		{
-			Vector3 finalPos = new Vector3(animatedPosition.x*(_base.cameraRect.width*1.2f), animatedPosition.y*amplitudeY, 0f);
+			Vector3 offset = new Vector3(animatedPosition.x*(_base.cameraRect.width*1.2f), animatedPosition.y*amplitudeY, 0f);
 
 			if (reviewAnim)
 			{
 				// Mirrors the horizontal path so the insect crosses in the opposite direction.
-				finalPos.x = -finalPos.x;
+				offset.x = -offset.x;
 			}
-			Vector3 nextPosition = startPos + finalPos;
+			Vector3 nextPosition = startPos + offset;
 
 			// The sprite turns around only when the horizontal direction really changes, not every
 			// frame.

@@ -70,7 +70,7 @@ public class LevelData
     #region Personnal Datas
     int personnalScore;
     bool socialUnlocked;
-    public delegate void IntDelegate(int _param);
+    public delegate void IntDelegate(int _score);
     public IntDelegate OnScoreChange;
     public delegate void VoidDelegate();
     public VoidDelegate OnUnlockLevel;
@@ -116,15 +116,15 @@ public class LevelData
         }
         else
         {
-            FriendData bestFriend = DataManager.GetInstance().GetFriendForLevelWithJustHigherScore(levelId, personnalScore);
-            if (bestFriend == null)
+            FriendData friendJustAbove = DataManager.GetInstance().GetFriendForLevelWithJustHigherScore(levelId, personnalScore);
+            if (friendJustAbove == null)
             {
                 // With no friend ahead, the player's own score is the target.
                 return PersonnalScore;
             }
             else
             {
-                return bestFriend.GetLevelScore(levelId);
+                return friendJustAbove.GetLevelScore(levelId);
             }
         }
     }

@@ -441,10 +441,10 @@ public class PlayerData{
     /// </summary>
     public TimeSpan GetRemainingTimeBeforeGift()
     {
-        TimeSpan timeSinceLastLifeObtained = DateTime.Now.Subtract(lastGiftObtainedDate);
-        TimeSpan timeToWaitBeforeNextLife = new TimeSpan(0, waitingMinutesForGift, 0);
-        timeToWaitBeforeNextLife = timeToWaitBeforeNextLife.Subtract(timeSinceLastLifeObtained);
-        return timeToWaitBeforeNextLife;
+        TimeSpan timeSinceLastGiftObtained = DateTime.Now.Subtract(lastGiftObtainedDate);
+        TimeSpan timeToWaitBeforeNextGift = new TimeSpan(0, waitingMinutesForGift, 0);
+        timeToWaitBeforeNextGift = timeToWaitBeforeNextGift.Subtract(timeSinceLastGiftObtained);
+        return timeToWaitBeforeNextGift;
     }
     public void UpdateLastGiftObtainedDate()
     {

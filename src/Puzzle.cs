@@ -87,9 +87,9 @@ public class Puzzle : BaseMode
 		foreach (InsectGroupColor group in groups) {
 			
 			List<Cameleon_Color.CameleonColors[]> usableColors = new List<Cameleon_Color.CameleonColors[]>();
-			foreach (Cameleon_Color.CameleonColors _colorGroup in group.colors) {
+			foreach (Cameleon_Color.CameleonColors _color in group.colors) {
 				usableColors.Add (new Cameleon_Color.CameleonColors[] {
-					_colorGroup,
+					_color,
 					_cameleon.Color.markColor
 				});
 			}
@@ -101,8 +101,8 @@ public class Puzzle : BaseMode
 				if (insect != null && insect.Shield == null) {
 
 					Cameleon_Color.CameleonColors[] colorsInsect = insect.Color.GetColors ();
-					foreach (Cameleon_Color.CameleonColors[] usedColor_tmp in usableColors) {
-						if (HaveGoodColors (usedColor_tmp, colorsInsect))
+					foreach (Cameleon_Color.CameleonColors[] usableColor in usableColors) {
+						if (HaveGoodColors (usableColor, colorsInsect))
 						{
 							return true;
 						}
@@ -118,9 +118,9 @@ public class Puzzle : BaseMode
 	/// An insect matches when each of its colours is either None or one of the two usable
 	/// colours.
 	/// </summary>
-	private bool HaveGoodColors(Cameleon_Color.CameleonColors[] _usable, Cameleon_Color.CameleonColors[] _insect)
+	private bool HaveGoodColors(Cameleon_Color.CameleonColors[] _usable, Cameleon_Color.CameleonColors[] _insectColors)
 	{
-		foreach (Cameleon_Color.CameleonColors	_couleurInsect in _insect) {
+		foreach (Cameleon_Color.CameleonColors	_couleurInsect in _insectColors) {
 			if (_couleurInsect != Cameleon_Color.CameleonColors.None && _couleurInsect != _usable [0] && _couleurInsect != _usable [1]) {
 				return false;
 			}

@@ -86,7 +86,7 @@ public class Sniper : BaseMode
 		_ui.numberElement.SetNbr (nombreActions);
 	}
 
-	private void LangueRentre (Cameleon_Langue _insect)
+	private void LangueRentre (Cameleon_Langue _langue)
 	{
 		if (nombreActions == 0) {
 			EndGame ();

@@ -43,10 +43,10 @@ public class UI_Defeat : MonoBehaviour {
 	}
 
 	void InitObjectives(Dictionary<string,bool> _objectives){
-		foreach (string currentChaine in _objectives.Keys) {
+		foreach (string objectiveText in _objectives.Keys) {
 			UI_DefeatObjectif newObjective = Instantiate(prefabObjectives);
 
-			newObjective.Init(currentChaine,_objectives[currentChaine]);
+			newObjective.Init(objectiveText,_objectives[objectiveText]);
 			newObjective.transform.SetParent(parentObjectives.transform);
 			// Reset after parenting, since SetParent keeps world scale.
 			newObjective.transform.localScale = new Vector3(1,1,1);

@@ -128,20 +128,20 @@ public class UI_Ingame : MonoBehaviour {
 	/// </summary>
 	public void AddBonusTime (float _time, Vector3 _startPos) {
 		// Instantiate le texte
-		Text time = GameObject.Instantiate(timeBonusPrefab);
+		Text timeText = GameObject.Instantiate(timeBonusPrefab);
 		// The float is formatted with its default ToString, so 2.5 shows "+2.5".
-		time.text = "+" + _time;
+		timeText.text = "+" + _time;
 
 		// Lui donne le pos de départ
-		time.transform.SetParent(forwardCanvas.transform);
-		time.transform.position = _startPos;
-		time.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
+		timeText.transform.SetParent(forwardCanvas.transform);
+		timeText.transform.position = _startPos;
+		timeText.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
 
 		// Demarre l'anim
-		iTween.MoveTo(time.gameObject, txtTime.transform.position, 3f);
+		iTween.MoveTo(timeText.gameObject, txtTime.transform.position, 3f);
 
 		// Le détruit à la fin de l'anim
-		StartCoroutine(DestroyGameObject(time.gameObject));
+		StartCoroutine(DestroyGameObject(timeText.gameObject));
 	}
 
 	private IEnumerator DestroyGameObject (GameObject _object) {

@@ -66,15 +66,15 @@ public class UI_MainMenu : MonoBehaviour {
 				// Each reward hides the map buttons before opening its popup; OnHidePopupGold
 				// brings them back when the popup closes.
 				case 5:
-					int refundBefore = 30;
+					int goldReward = 30;
 					UI_MenuMap.Instance.HideLevelsButton();
 					UI_MenuMap.Instance.HideSpecialButtons();
 
-					dataManager.PlayerData.IncreaseCurrentGold(refundBefore);
+					dataManager.PlayerData.IncreaseCurrentGold(goldReward);
 					// Saved before the popup opens, so the reward is stored however the popup is
 					// dismissed.
 					dataManager.SaveData();
-					UI_NewBonusPopup.Instantiate(bonusesIcons[0], string.Format(TraductionManager.GetTrad("bonus_progression_5"),refundBefore), TraductionManager.GetTrad("Merci"), OnHidePopupGold);
+					UI_NewBonusPopup.Instantiate(bonusesIcons[0], string.Format(TraductionManager.GetTrad("bonus_progression_5"),goldReward), TraductionManager.GetTrad("Merci"), OnHidePopupGold);
 					break;
 				case 8:
 					UI_MenuMap.Instance.HideLevelsButton();

@@ -98,9 +98,9 @@ public class UI_Options : MonoBehaviour {
     /// <summary>
     /// Writes the setting first, then tints the button: white when on, grey when off.
     /// </summary>
-    private void SetSound ( bool _type ) {
-        Options.Sound = _type ;
-        if ( _type ) {
+    private void SetSound ( bool _enabled ) {
+        Options.Sound = _enabled ;
+        if ( _enabled ) {
             soundBtn.GetComponent<Image>().color = Color.white ;
         } else {
             soundBtn.GetComponent<Image>().color = Color.grey ;
@@ -113,9 +113,9 @@ public class UI_Options : MonoBehaviour {
         
     }
 
-    private void SetMusic ( bool _type ) {
-        Options.Music = _type ;
-        if ( _type ) {
+    private void SetMusic ( bool _enabled ) {
+        Options.Music = _enabled ;
+        if ( _enabled ) {
             musicBtn.GetComponent<Image>().color = Color.white ;
         } else {
             musicBtn.GetComponent<Image>().color = Color.grey ;

@@ -46,16 +46,16 @@ public class UI_PanneauMessages : MonoBehaviour {
 
 	void GenerateUIAppRequests()
 	{
-		foreach (AppRequestData ard in dataManager.AppRequests)
+		foreach (AppRequestData appRequest in dataManager.AppRequests)
 		{
-			currentElements.Add(GenerateMessage(ard));
+			currentElements.Add(GenerateMessage(appRequest));
 		}
 	}
 	void ResetUIMessages()
 	{
-		foreach (UI_MessageElement me in currentElements)
+		foreach (UI_MessageElement element in currentElements)
 		{
-			Destroy(me.gameObject);
+			Destroy(element.gameObject);
 		}
 		currentElements.Clear();
 	}
