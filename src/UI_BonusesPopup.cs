@@ -16,14 +16,14 @@ public class UI_BonusesPopup : MonoBehaviour {
     /// reparenting can change it.
     /// </summary>
     public static UI_BonusesPopup Instantiate (VoidDelegate _cancelCallback ) {
-    	UI_BonusesPopup go = Instantiate(Resources.Load<UI_BonusesPopup>("BonusesPopup"));
+    	UI_BonusesPopup popup = Instantiate(Resources.Load<UI_BonusesPopup>("BonusesPopup"));
 
-        go.transform.SetParent(PopupParent.GetPopupParent());
-        go.transform.localScale = new Vector3 (1, 1, 1);
+        popup.transform.SetParent(PopupParent.GetPopupParent());
+        popup.transform.localScale = new Vector3 (1, 1, 1);
 
-    	go.Show(_cancelCallback) ;
+    	popup.Show(_cancelCallback) ;
 
-    	return go ;
+    	return popup ;
     }
 
     public void Show (VoidDelegate _callback ) {

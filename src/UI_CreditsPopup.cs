@@ -11,14 +11,14 @@ public class UI_CreditsPopup : MonoBehaviour {
     /// scale, show.
     /// </summary>
     public static UI_CreditsPopup Instantiate (VoidDelegate _cancelCallback ) {
-    	UI_CreditsPopup go = Instantiate(Resources.Load<UI_CreditsPopup>("CreditsPopup"));
+    	UI_CreditsPopup popup = Instantiate(Resources.Load<UI_CreditsPopup>("CreditsPopup"));
 
-        go.transform.SetParent(PopupParent.GetPopupParent());
-        go.transform.localScale = new Vector3 (1, 1, 1);
+        popup.transform.SetParent(PopupParent.GetPopupParent());
+        popup.transform.localScale = new Vector3 (1, 1, 1);
 
-    	go.Show(_cancelCallback) ;
+    	popup.Show(_cancelCallback) ;
 
-    	return go ;
+    	return popup ;
     }
 
     public void Show (VoidDelegate _callback ) {

@@ -11,14 +11,14 @@ public class UI_FacebookPopup : MonoBehaviour {
     /// Connect and cancel each get their own callback; either may be null.
     /// </summary>
     public static UI_FacebookPopup Instantiate ( VoidDelegate _connectCallback, VoidDelegate _cancelCallback ) {
-    	UI_FacebookPopup go = Instantiate(Resources.Load<UI_FacebookPopup>("FacebookPopup"));
+    	UI_FacebookPopup popup = Instantiate(Resources.Load<UI_FacebookPopup>("FacebookPopup"));
 
-        go.transform.SetParent(PopupParent.GetPopupParent());
-        go.transform.localScale = new Vector3 (1, 1, 1);
+        popup.transform.SetParent(PopupParent.GetPopupParent());
+        popup.transform.localScale = new Vector3 (1, 1, 1);
 
-    	go.Show(_connectCallback, _cancelCallback) ;
+    	popup.Show(_connectCallback, _cancelCallback) ;
 
-    	return go ;
+    	return popup ;
     }
 
     public void Show ( VoidDelegate _connectCallback, VoidDelegate _callback ) {

@@ -22,14 +22,14 @@ public class UI_GiftPopup : MonoBehaviour {
     }
 
     public static UI_GiftPopup Instantiate ( BonusData _bonus, VoidDelegate _cancelCallback ) {
-    	UI_GiftPopup go = Instantiate(Resources.Load<UI_GiftPopup>("GiftPopup"));
+    	UI_GiftPopup popup = Instantiate(Resources.Load<UI_GiftPopup>("GiftPopup"));
 
-        go.transform.SetParent(PopupParent.GetPopupParent());
-        go.transform.localScale = new Vector3 (1, 1, 1);
+        popup.transform.SetParent(PopupParent.GetPopupParent());
+        popup.transform.localScale = new Vector3 (1, 1, 1);
 
-    	go.Show(_bonus, _cancelCallback) ;
+    	popup.Show(_bonus, _cancelCallback) ;
 
-    	return go ;
+    	return popup ;
     }
 
     /// <summary>

@@ -17,14 +17,14 @@ public class UI_HelpPopup : MonoBehaviour {
     public delegate void VoidDelegate();
 
     public static UI_HelpPopup Instantiate (VoidDelegate _cancelCallback ) {
-    	UI_HelpPopup go = Instantiate(Resources.Load<UI_HelpPopup>("HelpPopup"));
+    	UI_HelpPopup popup = Instantiate(Resources.Load<UI_HelpPopup>("HelpPopup"));
 
-        go.transform.SetParent(PopupParent.GetPopupParent());
-        go.transform.localScale = new Vector3 (1, 1, 1);
+        popup.transform.SetParent(PopupParent.GetPopupParent());
+        popup.transform.localScale = new Vector3 (1, 1, 1);
 
-    	go.Show(_cancelCallback) ;
+    	popup.Show(_cancelCallback) ;
 
-    	return go ;
+    	return popup ;
     }
 
     public void Show (VoidDelegate _callback ) {

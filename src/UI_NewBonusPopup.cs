@@ -14,14 +14,14 @@ public class UI_NewBonusPopup : MonoBehaviour {
     /// Sprite, message and button label come from the caller; nothing is looked up from resources.
     /// </summary>
     public static UI_NewBonusPopup Instantiate ( Sprite _image, string _message, string _btnValidText, VoidDelegate _cancelCallback ) {
-    	UI_NewBonusPopup go = Instantiate(Resources.Load<UI_NewBonusPopup>("NewBonusPopup"));
+    	UI_NewBonusPopup popup = Instantiate(Resources.Load<UI_NewBonusPopup>("NewBonusPopup"));
 
-        go.transform.SetParent(PopupParent.GetPopupParent());
-        go.transform.localScale = new Vector3 (1, 1, 1);
+        popup.transform.SetParent(PopupParent.GetPopupParent());
+        popup.transform.localScale = new Vector3 (1, 1, 1);
 
-    	go.Show(_image, _message, _btnValidText, _cancelCallback) ;
+    	popup.Show(_image, _message, _btnValidText, _cancelCallback) ;
 
-    	return go ;
+    	return popup ;
     }
 
     /// <summary>

@@ -16,15 +16,15 @@ public class UI_NotationPopup : MonoBehaviour {
     /// currentLevel is set before Show, because Confirm reads its LevelId.
     /// </summary>
     public static UI_NotationPopup Instantiate (LevelData _currentLevel, VoidDelegate _cancelCallback ) {
-    	UI_NotationPopup go = Instantiate(Resources.Load<UI_NotationPopup>("NotationPopup"));
+    	UI_NotationPopup popup = Instantiate(Resources.Load<UI_NotationPopup>("NotationPopup"));
 
-        go.transform.SetParent(PopupParent.GetPopupParent());
-        go.transform.localScale = new Vector3 (1, 1, 1);
+        popup.transform.SetParent(PopupParent.GetPopupParent());
+        popup.transform.localScale = new Vector3 (1, 1, 1);
 
-        go.currentLevel = _currentLevel ;
-    	go.Show(_cancelCallback) ;
+        popup.currentLevel = _currentLevel ;
+    	popup.Show(_cancelCallback) ;
 
-    	return go ;
+    	return popup ;
     }
 
     public void Show ( VoidDelegate _callback ) {

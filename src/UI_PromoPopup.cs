@@ -27,14 +27,14 @@ public class UI_PromoPopup : MonoBehaviour {
     }
 
     public static UI_PromoPopup Instantiate ( int _promoID, VoidDelegate _cancelCallback ) {
-    	UI_PromoPopup go = Instantiate(Resources.Load<UI_PromoPopup>("PromoPopup"));
+    	UI_PromoPopup popup = Instantiate(Resources.Load<UI_PromoPopup>("PromoPopup"));
 
-        go.transform.SetParent(PopupParent.GetPopupParent());
-        go.transform.localScale = new Vector3 (1, 1, 1);
+        popup.transform.SetParent(PopupParent.GetPopupParent());
+        popup.transform.localScale = new Vector3 (1, 1, 1);
 
-    	go.Show(_promoID, _cancelCallback) ;
+    	popup.Show(_promoID, _cancelCallback) ;
 
-    	return go ;
+    	return popup ;
     }
 
     void OnEnable () {

@@ -15,14 +15,14 @@ public class UI_YesNoPopup : MonoBehaviour {
     /// Either callback may be null; the popup closes whichever button is pressed.
     /// </summary>
     public static UI_YesNoPopup Instantiate ( string _message, string _btnValidText, string _btnCancelText, VoidDelegate _validCallback, VoidDelegate _cancelCallback ) {
-    	UI_YesNoPopup go = Instantiate(Resources.Load<UI_YesNoPopup>("YesNoPopup"));
+    	UI_YesNoPopup popup = Instantiate(Resources.Load<UI_YesNoPopup>("YesNoPopup"));
 
-        go.transform.SetParent(PopupParent.GetPopupParent());
-        go.transform.localScale = new Vector3 (1, 1, 1);
+        popup.transform.SetParent(PopupParent.GetPopupParent());
+        popup.transform.localScale = new Vector3 (1, 1, 1);
 
-    	go.Show(_message, _btnValidText, _btnCancelText, _validCallback, _cancelCallback) ;
+    	popup.Show(_message, _btnValidText, _btnCancelText, _validCallback, _cancelCallback) ;
 
-    	return go ;
+    	return popup ;
     }
 
     public void Show ( string _message, string _btnValidText, string _btnCancelText, VoidDelegate _validCallback, VoidDelegate _cancelCallback ) {

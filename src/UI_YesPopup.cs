@@ -13,14 +13,14 @@ public class UI_YesPopup : MonoBehaviour {
     /// The single button goes through Cancel; a null callback just closes the popup.
     /// </summary>
     public static UI_YesPopup Instantiate ( string _message, string _btnValidText, VoidDelegate _cancelCallback ) {
-    	UI_YesPopup go = Instantiate(Resources.Load<UI_YesPopup>("YesPopup"));
+    	UI_YesPopup popup = Instantiate(Resources.Load<UI_YesPopup>("YesPopup"));
 
-        go.transform.SetParent(PopupParent.GetPopupParent());
-        go.transform.localScale = new Vector3 (1, 1, 1);
+        popup.transform.SetParent(PopupParent.GetPopupParent());
+        popup.transform.localScale = new Vector3 (1, 1, 1);
 
-    	go.Show(_message, _btnValidText, _cancelCallback) ;
+    	popup.Show(_message, _btnValidText, _cancelCallback) ;
 
-    	return go ;
+    	return popup ;
     }
 
     /// <summary>
