@@ -70,8 +70,7 @@ public class BombManager : MonoBehaviour
     {
         // This is the same list object, not a copy, so bombs must not be added or removed while
         // the loop runs.
-        List<Bomb> _bombsListCopy = GetInstance().bombsList;
-        foreach (Bomb _bomb in _bombsListCopy)
+        foreach (Bomb _bomb in GetInstance().bombsList)
         {
             if (_bomb != null)
             {
@@ -84,8 +83,7 @@ public class BombManager : MonoBehaviour
     
     public static void Resume(float pauseDuration)
     {
-        List<Bomb> _bombsListCopy = GetInstance().bombsList;
-        foreach (Bomb _bomb in _bombsListCopy)
+        foreach (Bomb _bomb in GetInstance().bombsList)
         {
             if (_bomb != null)
             {

@@ -28,7 +28,6 @@ public class Insecte_SimpleColor : Abstract_Insecte_Color {
 		if (forceColors && color != Cameleon_Color.CameleonColors.None)
 		{
 			colorRenderer.color = Cameleon_Color.GetColorFromEnum(color);
-			color = color;
 		}
 		else
 		{

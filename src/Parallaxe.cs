@@ -25,8 +25,7 @@ public class Parallaxe : MonoBehaviour
 	public void SetCurrentPourcent(float _pourcent)
 	{
 		// Out-of-range input is clamped, keeping the layer inside its bounds.
-		float roundPourcent = Mathf.Clamp(_pourcent, -1f, 1f);
-		currentPourcent = roundPourcent;
+		currentPourcent = Mathf.Clamp(_pourcent, -1f, 1f);
 		
 		UpdatePosition();
 	}

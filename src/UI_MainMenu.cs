@@ -215,8 +215,7 @@ public class UI_MainMenu : MonoBehaviour {
         bool autoLog = bool.Parse(PlayerPrefs.GetString("GameCenterAutoLog", "false"));
         if (!alreadyAsk)
         {
-            string text = string.Empty;
-            text = TraductionManager.GetTrad("popup_playgames");
+            string text = TraductionManager.GetTrad("popup_playgames");
             UI_YesNoPopup.Instantiate(text, TraductionManager.GetTrad("btn_valid"), TraductionManager.GetTrad("btn_cancel"), AcceptGameCenter, CancelGameCenter);
             // Marked as asked as soon as the popup opens, so the player is asked once whatever the
             // answer.
