@@ -243,11 +243,11 @@ public static class LevelScene
 	}
 
 	/// <summary>The insects of a level: more kinds as the levels go on (two-coloured ones where there are two colours); mosquitoes in Evasion.</summary>
-	static List<InsectRules> Insects(int id, LevelData.GameObjectives mode, int colors)
+	static List<InsectRules> Insects(int id, LevelData.GameObjectives mode, int colorCount)
 	{
 		List<object> rules = new List<object> { Insecte_Base.TypeInsect.Mouche, 40 };
 		if (id >= 2) rules.AddRange(new object[] { Insecte_Base.TypeInsect.Abeille, 25 });
-		if (id >= 3 && colors > 1) rules.AddRange(new object[] { Insecte_Base.TypeInsect.Coccinelle, 15 });
+		if (id >= 3 && colorCount > 1) rules.AddRange(new object[] { Insecte_Base.TypeInsect.Coccinelle, 15 });
 		if (id >= 6) rules.AddRange(new object[] { Insecte_Base.TypeInsect.Fourmi, 10 });
 		if (id >= 7) rules.AddRange(new object[] { Insecte_Base.TypeInsect.Scarabe, 10 });
 		if (id >= 8) rules.AddRange(new object[] { Insecte_Base.TypeInsect.Moucheron, 10 });

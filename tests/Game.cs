@@ -84,9 +84,9 @@ public class Game
 	public int Clock { get { return int.Parse(Shown("TxtTime")); } }
 
 	/// <summary>The text the object of that name shows.</summary>
-	public static string Shown(string text)
+	public static string Shown(string name)
 	{
-		return GameObject.Find(text).GetComponent<UnityEngine.UI.Text>().text;
+		return GameObject.Find(name).GetComponent<UnityEngine.UI.Text>().text;
 	}
 
 	/// <summary>From the home screen: the map, the level's panel, its Play (Play alone while level 1 has no score).</summary>

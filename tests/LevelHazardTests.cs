@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Boosters and bonus insects (J28), hazards and helpers (J29), tutorials (J30), played from the start.</summary>
+/// <summary>Boosters and bonus insects, hazards and helpers, tutorials, played from the start.</summary>
 public class LevelHazardTests
 {
 	/// <summary>Waits, a quarter second at a time, until look finds something; null if it never does.</summary>
@@ -24,7 +24,7 @@ public class LevelHazardTests
 	}
 
 	[Fact]
-	public void J28_ABoosterTakenIsActiveFromTheStartItsBonusInsectStartsItsEffectAndLeavingSpendsIt()
+	public void ABoosterTakenIsActiveFromTheStartItsBonusInsectStartsItsEffectAndLeavingSpendsIt()
 	{
 		Game g = Game.At(4, () =>
 		{
@@ -90,7 +90,7 @@ public class LevelHazardTests
 	}
 
 	[Fact]
-	public void J29_StonesStopTheTongueTheLeafIsPushedAndAShieldTakesThreeHitsBeforeItsInsectCanBeEaten()
+	public void StonesStopTheTongueTheLeafIsPushedAndAShieldTakesThreeHitsBeforeItsInsectCanBeEaten()
 	{
 		Game g = Game.At(17);
 		int obstacles = 0;
@@ -132,7 +132,7 @@ public class LevelHazardTests
 	}
 
 	[Fact]
-	public void J29_ABombardiersBombStunsTheChameleonUnderIt()
+	public void ABombardiersBombStunsTheChameleonUnderIt()
 	{
 		Game g = Game.At(7);
 		int stuns = 0;
@@ -154,7 +154,7 @@ public class LevelHazardTests
 	}
 
 	[Fact]
-	public void J29_TheIceFlowerFreezesAndTheColourFlowerRecoloursTheInsectsAroundIt()
+	public void TheIceFlowerFreezesAndTheColourFlowerRecoloursTheInsectsAroundIt()
 	{
 		Game g = Game.At(11);
 		FleurGlace ice = Until(g, () => Around(g, Live<FleurGlace>()).Length > 0 ? Live<FleurGlace>() : null, 20);
@@ -175,7 +175,7 @@ public class LevelHazardTests
 	}
 
 	[Fact]
-	public void J29_TheSpiderComesDownAndATongueOnItSendsItBackUp()
+	public void TheSpiderComesDownAndATongueOnItSendsItBackUp()
 	{
 		Game g = Game.At(14);
 		Araignee spider = Live<Araignee>();
@@ -197,7 +197,7 @@ public class LevelHazardTests
 	}
 
 	[Fact]
-	public void J30_AFlowerTutorialLeftBeforeItsFlowerExplodesHasNoPartInTheNextOne()
+	public void AFlowerTutorialLeftBeforeItsFlowerExplodesHasNoPartInTheNextOne()
 	{
 		foreach (int level in new[] { 9, 11 })
 		{
@@ -213,7 +213,7 @@ public class LevelHazardTests
 	}
 
 	[Fact]
-	public void J30_TheTongueTutorialGuidesStepByStepThenStartsTheClock()
+	public void TheTongueTutorialGuidesStepByStepThenStartsTheClock()
 	{
 		Game g = Game.At(1);
 		Assert.True(g.WaitFor("TxtTuto: Insects are flying around. Time to eat!", 2));
@@ -234,9 +234,9 @@ public class LevelHazardTests
 	}
 
 	[Fact]
-	public void J30_SkipEndsEachOtherTutorialAndStartsItsMode()
+	public void SkipEndsEachOtherTutorialAndStartsItsMode()
 	{
-		// Level 1's skip is LevelTests.J18's start.
+		// Level 1's skip starts LevelTests.TheBannerEndsTheClockRunsATapMovesAndAnInsectOfTheColourIsEaten.
 		foreach (int level in new[] { 2, 3, 5, 6, 9, 11, 14, 17 })
 		{
 			Game g = Game.At(level);

@@ -3,11 +3,11 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The level scenes' jobs (J18 to J30), played from the start.</summary>
+/// <summary>The level scenes, played from the start.</summary>
 public class LevelTests
 {
 	[Fact]
-	public void J18_TheBannerEndsTheClockRunsATapMovesAndAnInsectOfTheColourIsEaten()
+	public void TheBannerEndsTheClockRunsATapMovesAndAnInsectOfTheColourIsEaten()
 	{
 		Game g = Game.At(1);
 		g.Do("press UI_Ingame SkipTuto", "wait 4");
@@ -24,7 +24,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J18_AnInsectOfAnotherColourIsMissed()
+	public void AnInsectOfAnotherColourIsMissed()
 	{
 		Game h = Game.At(3);
 		h.Do("press UI_Ingame SkipTuto", "wait 5");
@@ -42,7 +42,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J19_TimeAttackWinsAtTheFirstStarAndLosesBelowIt()
+	public void TimeAttackWinsAtTheFirstStarAndLosesBelowIt()
 	{
 		Game g = Game.At(2);
 		g.Do("press UI_Ingame SkipTuto", "wait 65");
@@ -57,7 +57,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J25_VictorySavesTheBestScoreSharesAndNextGoesToTheMapOnTheNextLevel()
+	public void VictorySavesTheBestScoreSharesAndNextGoesToTheMapOnTheNextLevel()
 	{
 		Game g = new Game(() => Game.Returning());
 		g.Do("wait 0.2", "press BtnFacebookConnect Click", "wait 0.5");
@@ -87,7 +87,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J26_ContinueForGoldResumesAndLeaveSpendsTheLife()
+	public void ContinueForGoldResumesAndLeaveSpendsTheLife()
 	{
 		Game g = Game.At(4, () => PlayerPrefs.SetInt("Player_Gold", 20));
 		g.Do("wait 60");
@@ -121,7 +121,7 @@ public class LevelTests
 	static int EatenSaved(Game g) { return Enum.GetValues(typeof(Insecte_Base.TypeInsect)).Cast<Insecte_Base.TypeInsect>().Sum(t => g.Player.GetEatInsectNbr(t)); }
 
 	[Fact]
-	public void J27_PauseStopsTheClockAndTheInsectsAndAnEarlyQuitIsFree()
+	public void PauseStopsTheClockAndTheInsectsAndAnEarlyQuitIsFree()
 	{
 		Game g = Game.At(4);
 		g.Do("wait 7", "press UI_Ingame Pause");
@@ -146,7 +146,7 @@ public class LevelTests
 	static string Number() { return Game.Shown("TxtNombre"); }
 
 	[Fact]
-	public void J20_EvasionLosesWhenEveryLifeEscapesAndWinsWithTheLivesLeftAsBonus()
+	public void EvasionLosesWhenEveryLifeEscapesAndWinsWithTheLivesLeftAsBonus()
 	{
 		Game g = Game.At(4);
 		g.Do("wait 60");
@@ -163,7 +163,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J21_InvasionLosesALifeForEachEscapeAndWinsWhenTheClockEnds()
+	public void InvasionLosesALifeForEachEscapeAndWinsWhenTheClockEnds()
 	{
 		Game g = Game.At(8);
 		g.Do("wait 40");
@@ -176,7 +176,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J22_RegimeWinsOnceTheListIsEatenAndLosesWhenTheClockEnds()
+	public void RegimeWinsOnceTheListIsEatenAndLosesWhenTheClockEnds()
 	{
 		Game g = Game.At(6);
 		g.Do("press UI_Ingame SkipTuto", "wait 70");
@@ -195,7 +195,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J23_SniperEndsWhenTheShotsAreSpentAndTheScoreDecides()
+	public void SniperEndsWhenTheShotsAreSpentAndTheScoreDecides()
 	{
 		Game g = Game.At(7);
 		g.Do("wait 4");
@@ -212,7 +212,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J24_PuzzleWinsWhenEveryInsectIsEatenAndStopsWhenNoneLeftCanBe()
+	public void PuzzleWinsWhenEveryInsectIsEatenAndStopsWhenNoneLeftCanBe()
 	{
 		// The last insect, eaten in the last seconds, still wins.
 		Game g = Game.At(10);

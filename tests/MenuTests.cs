@@ -3,11 +3,11 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The menu scene's jobs (J1 to J17), played from the start.</summary>
+/// <summary>The menu scene, played from the start.</summary>
 public class MenuTests
 {
 	[Fact]
-	public void J1_FirstRunShowsHomeAndAsksForPlayGamesOnce()
+	public void FirstRunShowsHomeAndAsksForPlayGamesOnce()
 	{
 		Game g = new Game();
 		g.Do("wait 0.2");
@@ -28,7 +28,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J1_SecondRunReadsBackWhatTheFirstSaved()
+	public void SecondRunReadsBackWhatTheFirstSaved()
 	{
 		Game g = new Game(() => { Game.Returning(1, 2); PlayerPrefs.SetInt("Player_Gold", 40); });
 		g.Do("wait 0.2");
@@ -50,7 +50,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J2_PlayStartsLevelOneWhileItHasNoScore()
+	public void PlayStartsLevelOneWhileItHasNoScore()
 	{
 		Game g = new Game(() => Game.Returning());
 		g.Do("wait 0.2", "press BtnJouer Click", "wait 0.2");
@@ -58,7 +58,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J2_MapAndLevelPanelShowTheLevel()
+	public void MapAndLevelPanelShowTheLevel()
 	{
 		Game g = new Game(() => Game.Returning(1));
 		g.Do("wait 0.2", "press BtnJouer Click", "wait 0.5");
@@ -79,7 +79,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J3_PlayInPanelLoadsTheLevelWithTheChosenBooster()
+	public void PlayInPanelLoadsTheLevelWithTheChosenBooster()
 	{
 		Game g = new Game(() =>
 		{
@@ -95,7 +95,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J3_WithNoLifeLeftTheLivesPanelOpens()
+	public void WithNoLifeLeftTheLivesPanelOpens()
 	{
 		Game g = new Game(() =>
 		{
@@ -109,7 +109,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J4_LivesComeBackEveryThirtyMinutesAndShowWithTheirTimer()
+	public void LivesComeBackEveryThirtyMinutesAndShowWithTheirTimer()
 	{
 		Game g = new Game(() =>
 		{
@@ -125,7 +125,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J4_ALevelLeftUnfinishedCostsOneLifeAtTheNextStartOfflineAndOnline()
+	public void ALevelLeftUnfinishedCostsOneLifeAtTheNextStartOfflineAndOnline()
 	{
 		// The refills earned before the level are kept, and the cost stays after a further start.
 		Game g = Game.At(2, () => { PlayerPrefs.SetInt("Player_Lifes", 1); PlayerPrefs.SetString("LastLifeUpdateTime", DateTime.Now.AddMinutes(-200).ToString()); });
@@ -161,7 +161,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J5_GoldShopListsProductsRefusesUnpaidPurchaseAndTheAdAddsItsReward()
+	public void GoldShopListsProductsRefusesUnpaidPurchaseAndTheAdAddsItsReward()
 	{
 		Game g = OnMap(() => PlayerPrefs.SetInt("Player_Lifes", 2));
 		g.Do("press Gold Click", "wait 0.3");
@@ -180,7 +180,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J5_APaidPurchaseAddsTheProductsGoldAndIsRecorded()
+	public void APaidPurchaseAddsTheProductsGoldAndIsRecorded()
 	{
 		Game g = OnMap();
 		g.Do("press Gold Click", "wait 0.3");
@@ -193,7 +193,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J6_BoosterShopSellsTiersForGoldAndRefusesWithoutIt()
+	public void BoosterShopSellsTiersForGoldAndRefusesWithoutIt()
 	{
 		Game g = OnMap(() => { PlayerPrefs.SetInt("Player_Gold", 10); PlayerPrefs.SetString("Bonus_Unlocked_Temps", "True"); PlayerPrefs.SetString("Bonus_Unlocked_MultiplesLangues", "True"); });
 		g.Do("press Level_0002 Click", "wait 0.2");
@@ -215,20 +215,20 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J8_GiftEverySixHoursAddsABooster()
+	public void GiftEverySixHoursAddsABooster()
 	{
 		Game g = OnMap(() => PlayerPrefs.SetString("LastGiftObtainedDate", DateTime.Now.AddHours(-7).ToString()));
 		Assert.Contains("BtnGift: Gift!", g.Screen);
 		g.Do("press BtnGift Click", "wait 0.2");
-		int before = Enum.GetValues(typeof(BonusData.BonusType)).Cast<BonusData.BonusType>().Sum(b => g.Data.GetBonus(b).CurrentQuantity);
-		Assert.Equal(1, before);
+		int boosters = Enum.GetValues(typeof(BonusData.BonusType)).Cast<BonusData.BonusType>().Sum(b => g.Data.GetBonus(b).CurrentQuantity);
+		Assert.Equal(1, boosters);
 		g.Do("press BtnPrendreCadeau Click", "wait 1.1");
 		Assert.True(g.Player.GetRemainingTimeBeforeGift().TotalMinutes > 359);
 		Assert.Contains("05 : 59", g.Screen);
 	}
 
 	[Fact]
-	public void J9_PromotionShowsEveryFourDaysWithItsStorePriceAndIsRefused()
+	public void PromotionShowsEveryFourDaysWithItsStorePriceAndIsRefused()
 	{
 		Game g = OnMap(() => PlayerPrefs.SetString("LastPromoShownDate", DateTime.Now.AddDays(-5).ToString()));
 		g.Do("wait 0.3");
@@ -243,7 +243,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J14_OptionsSwitchSoundAndMusicAndOpenHelpAndCredits()
+	public void OptionsSwitchSoundAndMusicAndOpenHelpAndCredits()
 	{
 		Game g = OnMap();
 		g.Do("press BtnOptions Click", "press BtnSon Click", "press BtnMusique Click");
@@ -256,7 +256,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J15_PlayGamesSignsInShowsAchievementsReportsEachChapterAndTheBestScore()
+	public void PlayGamesSignsInShowsAchievementsReportsEachChapterAndTheBestScore()
 	{
 		Game g = OnMap(() => Game.Returning(30, 60));
 		g.Do("press BtnOptions Click", "press BtnPlayGames Click", "wait 0.2");
@@ -273,7 +273,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J17_EveryTextShownComesFromTheLanguageFile()
+	public void EveryTextShownComesFromTheLanguageFile()
 	{
 		Game g = OnMap(() => PlayerPrefs.SetString("LastGiftObtainedDate", DateTime.Now.AddHours(-7).ToString()));
 		g.Do("press Level_0002 Click", "wait 0.2", "press BtnRegles Click");
@@ -293,7 +293,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J7_FirstWinsOnMilestoneLevelsGrantTheirReward()
+	public void FirstWinsOnMilestoneLevelsGrantTheirReward()
 	{
 		Game g = BackFromLevel(5, 2);
 		g.Do("wait 0.3");
@@ -316,7 +316,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J7_AfterALossTheRewardedAdIsOffered()
+	public void AfterALossTheRewardedAdIsOffered()
 	{
 		Game g = BackFromLevel(3, 0, () => PlayerPrefs.SetInt("Player_Lifes", 3));
 		g.Do("wait 0.3");

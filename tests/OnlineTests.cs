@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Facebook, the online save, friends and requests (J10 to J13), the ads and analytics (J16).</summary>
+/// <summary>Facebook, the online save, friends and requests, the ads and analytics.</summary>
 public class OnlineTests
 {
 	static Game Connected(Action prepare = null)
@@ -14,7 +14,7 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void J10_ConnectLoadsTheOnlineSaveAndDisconnectGoesBackToTheLocalOne()
+	public void ConnectLoadsTheOnlineSaveAndDisconnectGoesBackToTheLocalOne()
 	{
 		Game g = Connected(() => PlayerPrefs.SetInt("Player_Gold", 30));
 		Assert.True(g.Data.GameLoadedOnline());
@@ -45,7 +45,7 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void J4_TheLivesPanelAsksFriendsForLivesAndSendsThem()
+	public void TheLivesPanelAsksFriendsForLivesAndSendsThem()
 	{
 		Game g = Connected();
 		g.Do("press BtnJouer Click", "wait 0.5", "press Lifes Click", "press BtnDemander Click", "wait 0.2");
@@ -56,7 +56,7 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void J11_FriendsStandOnTheMapAndRankInTheLevelPanel()
+	public void FriendsStandOnTheMapAndRankInTheLevelPanel()
 	{
 		Game g = Connected();
 		Assert.Equal(3, g.Data.Friends.Count);
@@ -70,7 +70,7 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void J11_BeyondThreeStarsTheTargetIsTheFriendJustAbove()
+	public void BeyondThreeStarsTheTargetIsTheFriendJustAbove()
 	{
 		Game g = Connected();
 		LevelData level = g.Data.GetLevelById(2);
@@ -83,7 +83,7 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void J12_AcceptingMessagesGivesTheLifeAndTheCounterFollows()
+	public void AcceptingMessagesGivesTheLifeAndTheCounterFollows()
 	{
 		Game g = Connected(() => PlayerPrefs.SetInt("Player_Lifes", 3));
 		g.Do("press BtnJouer Click", "wait 0.5");
@@ -102,7 +102,7 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void J13_SocialLockLiftsWithThreeFriendsHelpOrTenGold()
+	public void SocialLockLiftsWithThreeFriendsHelpOrTenGold()
 	{
 		int[] first11 = Enumerable.Range(1, 11).ToArray();
 		Game g = Connected(() => Game.Returning(first11));
@@ -135,7 +135,7 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void J16_AdsAndAnalyticsReachTheirServices()
+	public void AdsAndAnalyticsReachTheirServices()
 	{
 		Game g = Connected(() => PlayerPrefs.SetInt("Player_Lifes", 3));
 		g.Do("press BtnJouer Click", "wait 0.5", "press Level_0002 Click", "wait 0.2", "press BtnJouerNiveau Click", "wait 0.5");

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on: lives, stars, promotions, level locks, requests and the game data.</summary>
+/// <summary>The rules the game rests on: lives, stars, promotions, level locks, requests and the game data.</summary>
 public class RulesTests
 {
 	[Fact]
